@@ -1,0 +1,8 @@
+namespace Spine {
+	/// <summary>
+	/// Names are lowercase. Enum.Parse by default matches names case-sensitively.
+	/// </summary>
+	public enum BlendMode {
+		normal, additive, multiply, screen
+	}
+}
