@@ -1,5 +1,4 @@
 using System;
-using evolve;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Evolve.Util;
