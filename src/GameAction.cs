@@ -986,7 +986,7 @@ public class GameAction : EV_Action
 		MyCharaRunning();
 		enemyGroup.encountSpine(enemy.id, enemyLevel);
 		yield return new WaitForSeconds(2);
-		enemyGroup.enemyFadeIn(enemy.id, enemy.type, enemy.name, enemy.limit_time);
+		enemyGroup.enemyFadeIn(enemy.id, enemy.type, enemy.name, enemy.limit_time, 1);
 		yield return new WaitForSeconds(1.5f);
 		animator.SetTrigger("fighting");
 		if (subchara1Obj)

@@ -67,7 +67,7 @@ public class StatusMonitor : MonoBehaviour
         {
             // Built on the first UGUI frame. The prefab needs a child named "Text" with a Text
             // component, or the lookup below fails.
-            canvas = GameObjectFactory.CreateGameObject(canvasPrefab);
+            canvas = GameObjectFactory.CreateGameObject(canvasPrefab, null);
             GameObject logObj = canvas.transform.FindChild("Text").gameObject;
             logText = logObj.GetComponent<Text>();
             DontDestroyOnLoad(canvas);

@@ -32,7 +32,7 @@ public class WebViewPopupEntity : CanvasPopupEntity {
             {
                 Destroy(this.gameObject);
                 string scene = msg.Substring(5);
-                Evolve.SceneManager.Instance.GoToScene(new Evolve.SceneManager.Scene(scene), true);
+                SceneManager.Instance.GoToScene(new SceneManager.Scene(scene), true);
             }
             else if (msg.StartsWith("title:"))
             {
