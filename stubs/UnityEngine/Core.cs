@@ -116,6 +116,10 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string graphicsDeviceName { get { return "Stand-in renderer"; } }
+
+		public static string operatingSystem { get { return "Android OS (stand-in)"; } }
+
+		public static string deviceModel { get { return "Stand-in device"; } }
 	}
 
 	public static class Debug

@@ -133,7 +133,7 @@ namespace UnityEngine
 			double d = radians * 180.0 / Math.PI;
 			d %= 360.0;
 			if (d < 0) d += 360.0;
-			return (float)d;
+			return d == 0.0 ? 0f : (float)d;
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -269,6 +269,8 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 	}
 
 	public static class Random
