@@ -80,6 +80,11 @@ namespace UnityEngine
 			return (T)Runtime.FindObjectOfType(typeof(T));
 		}
 
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return Runtime.FindObjectsOfType(typeof(T)).ConvertAll(o => (T)o).ToArray();
+		}
+
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;

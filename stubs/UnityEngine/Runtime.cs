@@ -119,14 +119,23 @@ namespace UnityEngine
 
 		internal static Object FindObjectOfType(Type type)
 		{
+			List<Object> found = FindObjectsOfType(type, true);
+			return found.Count > 0 ? found[0] : null;
+		}
+
+		// Objects of active GameObjects in the scene, in creation order.
+		internal static List<Object> FindObjectsOfType(Type type, bool firstOnly = false)
+		{
+			List<Object> found = new List<Object>();
 			foreach (GameObject go in sceneObjects)
 			{
 				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) return go;
+				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+					if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
+				if (firstOnly && found.Count > 0) break;
 			}
-			return null;
+			return found;
 		}
 
 		// ---- destruction ----
