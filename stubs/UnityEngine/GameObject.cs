@@ -105,7 +105,7 @@ namespace UnityEngine
 			if (inScene)
 			{
 				Runtime.RegisterComponent(c);
-				if (activeInHierarchy) Runtime.Activate(this);
+				if (c is MonoBehaviour) Runtime.ActivateBehaviour((MonoBehaviour)c);
 			}
 			return c;
 		}

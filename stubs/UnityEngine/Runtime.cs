@@ -66,20 +66,26 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
-				if ((object)mb == null || mb.destroyed) continue;
-				if (!mb.awoken)
-				{
-					mb.awoken = true;
-					Send(mb, "Awake");
-				}
+				if ((object)mb != null) ActivateBehaviour(mb);
 				if (!go.activeInHierarchy) return;
-				if (mb.enabled && !mb.onEnableCalled && !mb.destroyed)
-				{
-					mb.onEnableCalled = true;
-					Send(mb, "OnEnable");
-				}
 			}
 			foreach (Transform child in go.transform.children.ToArray()) Activate(child.gameObject);
+		}
+
+		// Awake once, then OnEnable if enabled, for one behaviour of an active object.
+		internal static void ActivateBehaviour(MonoBehaviour mb)
+		{
+			if (mb.destroyed || !mb.gameObject.activeInHierarchy) return;
+			if (!mb.awoken)
+			{
+				mb.awoken = true;
+				Send(mb, "Awake");
+			}
+			if (mb.gameObject.activeInHierarchy && mb.enabled && !mb.onEnableCalled && !mb.destroyed)
+			{
+				mb.onEnableCalled = true;
+				Send(mb, "OnEnable");
+			}
 		}
 
 		// OnDisable for the objects of before that are no longer active; their coroutines stop.
