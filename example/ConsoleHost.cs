@@ -1,0 +1,81 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's part of a run: boots the game in the engine stand-in and carries out one typed
+/// command at a time (tap, touch, wait, back, pause, resume, show, quit).
+/// </summary>
+public class ConsoleHost
+{
+	// true after quit, or once the game called Application.Quit
+	public bool Ended { get; private set; }
+
+	// Unity would open the first scene; here the boot view is opened and kept for the whole run.
+	public void Boot(string resourcesFolder, string saveFolder)
+	{
+		EngineHost.Init(resourcesFolder, saveFolder);
+		UnityEngine.Object.DontDestroyOnLoad(EngineHost.Open("Scenes/Boot"));
+	}
+
+	// Runs one command line and returns what it printed.
+	public string Execute(string commandLine)
+	{
+		StringWriter output = new StringWriter();
+		string[] words = commandLine.Trim().Split(new[] { ' ' }, 2);
+		string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+		switch (words[0])
+		{
+			case "":
+				break;
+			case "tap":
+				Button button = UnityEngine.Object.FindObjectsOfType<Button>()
+					.Where(b => b.gameObject.name == arg && b.gameObject.activeInHierarchy)
+					.OrderByDescending(b => b.GetInstanceID()).FirstOrDefault();
+				if (button == null)
+					output.WriteLine("no button " + arg);
+				else if (button.interactable && button.enabled)
+					button.onClick.Invoke();
+				EngineHost.Step();
+				break;
+			case "touch":
+				EngineHost.Press(new Vector2(Screen.width / 2f, Screen.height / 2f));
+				EngineHost.Step();
+				break;
+			case "wait":
+				EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+				break;
+			case "back":
+				EngineHost.Back();
+				EngineHost.Step();
+				break;
+			case "pause":
+				EngineHost.Pause(true);
+				break;
+			case "resume":
+				EngineHost.Pause(false);
+				break;
+			case "show":
+				foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy).OrderBy(t => t.GetInstanceID()))
+					output.WriteLine(text.gameObject.name + ": " + (text.text ?? string.Empty).Replace("\n", "\\n"));
+				foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy && b.interactable && b.enabled).OrderBy(b => b.GetInstanceID()))
+					output.WriteLine("[" + b.gameObject.name + "]");
+				foreach (string label in EngineHost.GuiLabels)
+					output.WriteLine("GUI: " + label.Replace("\n", "\\n"));
+				break;
+			case "quit":
+				EngineHost.Quit();
+				Ended = true;
+				break;
+			default:
+				output.WriteLine("unknown command: " + commandLine);
+				break;
+		}
+		if (EngineHost.QuitRequested)
+			Ended = true;
+		return output.ToString();
+	}
+}
