@@ -33,12 +33,15 @@ public class ConsoleHost
 				break;
 			case "tap":
 				Button button = UnityEngine.Object.FindObjectsOfType<Button>()
-					.Where(b => b.gameObject.name == arg && b.gameObject.activeInHierarchy)
-					.OrderByDescending(b => b.GetInstanceID()).FirstOrDefault();
+					.Where(b => Named(b.transform, arg)).OrderByDescending(b => b.GetInstanceID()).FirstOrDefault();
 				if (button == null)
 					output.WriteLine("no button " + arg);
 				else if (button.interactable && button.enabled)
-					button.onClick.Invoke();
+				{
+					// as Unity, an exception in a click handler is logged and the game goes on
+					try { button.onClick.Invoke(); }
+					catch (Exception e) { Debug.LogException(e); }
+				}
 				EngineHost.Step();
 				break;
 			case "touch":
@@ -77,5 +80,14 @@ public class ConsoleHost
 		if (EngineHost.QuitRequested)
 			Ended = true;
 		return output.ToString();
+	}
+
+	// NAME is the object's name, or the end of its path such as "item202/UseButton".
+	static bool Named(Transform t, string name)
+	{
+		string[] names = name.Split('/');
+		for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || t.name != names[i]) return false;
+		return true;
 	}
 }

@@ -11,10 +11,13 @@ public static class Program
 		string resourcesFolder = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "Resources");
 		Directory.CreateDirectory(saveFolder);
 
+		// the game's log goes to standard error, what the commands print to standard output
+		TextWriter output = Console.Out;
+		Console.SetOut(Console.Error);
 		ConsoleHost host = new ConsoleHost();
 		host.Boot(resourcesFolder, saveFolder);
 		string line;
 		while (!host.Ended && (line = Console.ReadLine()) != null)
-			Console.Write(host.Execute(line));
+			output.Write(host.Execute(line));
 	}
 }
