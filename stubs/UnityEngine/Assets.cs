@@ -65,8 +65,6 @@ namespace UnityEngine
 	{
 		Color32[] pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			texWidth = width;
@@ -85,7 +83,7 @@ namespace UnityEngine
 			{
 				if (white == null)
 				{
-					white = new Texture2D(4, 4);
+					white = new Texture2D(4, 4, TextureFormat.RGBA32, false);
 					Color32[] p = white.pixels;
 					for (int i = 0; i < p.Length; i++) p[i] = new Color32(255, 255, 255, 255);
 				}
@@ -327,22 +325,12 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return Create(texture, rect, pivot, 100f);
-		}
-
-		// pivot is given as a fraction of rect; Sprite.pivot is in pixels, as in Unity.
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			Sprite s = new Sprite();
 			s.texture = texture;
 			s.rect = rect;
-			s.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-			s.pixelsPerUnit = pixelsPerUnit;
 			return s;
 		}
 	}
@@ -400,12 +388,8 @@ namespace UnityEngine
 			return values.TryGetValue(name, out v) && v is T ? (T)v : default(T);
 		}
 
-		public bool HasProperty(string name) { return values.ContainsKey(name); }
-
 		public void SetFloat(string name, float value) { values[name] = value; }
 		public float GetFloat(string name) { return Get<float>(name); }
-		public void SetInt(string name, int value) { values[name] = (float)value; }
-		public int GetInt(string name) { return (int)Get<float>(name); }
 		public void SetColor(string name, Color value) { values[name] = value; }
 		public Color GetColor(string name) { return Get<Color>(name); }
 		public void SetVector(string name, Vector4 value) { values[name] = value; }
@@ -416,32 +400,25 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object
 	{
-		public float length { get; internal set; }
-		public int samples { get; internal set; }
-		public int channels { get; internal set; }
-		public int frequency { get; internal set; }
+		public float length { get; private set; }
 
 		// Reads the length from a RIFF/WAVE header ("fmt " and "data" chunks).
 		internal static AudioClip FromWav(byte[] d)
 		{
 			AudioClip clip = new AudioClip();
 			if (d.Length < 12 || Encoding.ASCII.GetString(d, 0, 4) != "RIFF" || Encoding.ASCII.GetString(d, 8, 4) != "WAVE") return clip;
-			int pos = 12, bytesPerFrame = 0;
+			int pos = 12, bytesPerFrame = 0, frequency = 0;
 			while (pos + 8 <= d.Length)
 			{
 				string id = Encoding.ASCII.GetString(d, pos, 4);
 				int len = BitConverter.ToInt32(d, pos + 4);
 				if (id == "fmt " && pos + 24 <= d.Length)
 				{
-					clip.channels = BitConverter.ToInt16(d, pos + 10);
-					clip.frequency = BitConverter.ToInt32(d, pos + 12);
+					frequency = BitConverter.ToInt32(d, pos + 12);
 					bytesPerFrame = BitConverter.ToInt16(d, pos + 20);
 				}
-				else if (id == "data" && bytesPerFrame > 0 && clip.frequency > 0)
-				{
-					clip.samples = len / bytesPerFrame;
-					clip.length = (float)clip.samples / clip.frequency;
-				}
+				else if (id == "data" && bytesPerFrame > 0 && frequency > 0)
+					clip.length = (float)(len / bytesPerFrame) / frequency;
 				if (len < 0) break;
 				pos += 8 + len + (len & 1);
 			}
@@ -456,11 +433,6 @@ namespace UnityEngine
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
 			Cloner.Normalize(so);
 			return so;
-		}
-
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			return (T)CreateInstance(typeof(T));
 		}
 	}
 }

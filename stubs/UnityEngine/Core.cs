@@ -12,8 +12,6 @@ namespace UnityEngine
 
 		// The host's clock too: no wall time passes here but the frames'.
 		public static float realtimeSinceStartup { get { return (float)Runtime.time; } }
-
-		public static int frameCount { get { return Runtime.frame; } }
 	}
 
 	public enum KeyCode
@@ -28,7 +26,7 @@ namespace UnityEngine
 		static bool pendingPress, pendingBack;
 		static Vector3 pendingPosition;
 		static bool mouseDown, mouseHeld, mouseUp;
-		static bool escapeDown, escapeHeld, escapeUp;
+		static bool escapeDown;
 		static Vector3 position;
 
 		internal static void Press(Vector2 screenPos)
@@ -47,14 +45,13 @@ namespace UnityEngine
 			mouseUp = mouseHeld;
 			mouseDown = mouseHeld = pendingPress;
 			if (pendingPress) position = pendingPosition;
-			escapeUp = escapeHeld;
-			escapeDown = escapeHeld = pendingBack;
+			escapeDown = pendingBack;
 			pendingPress = pendingBack = false;
 		}
 
 		internal static void Reset()
 		{
-			pendingPress = pendingBack = mouseDown = mouseHeld = mouseUp = escapeDown = escapeHeld = escapeUp = false;
+			pendingPress = pendingBack = mouseDown = mouseHeld = mouseUp = escapeDown = false;
 			position = pendingPosition = Vector3.zero;
 		}
 
@@ -67,10 +64,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 
 		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && escapeDown; }
-
-		public static bool GetKey(KeyCode key) { return key == KeyCode.Escape && escapeHeld; }
-
-		public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Escape && escapeUp; }
 	}
 
 	public enum RuntimePlatform

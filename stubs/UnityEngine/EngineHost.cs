@@ -3,20 +3,22 @@
 // and quit, read what GUI drew and what the game asked of the platform.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
 	public static class EngineHost
 	{
 		// Destroys every object (also those kept by DontDestroyOnLoad), stops all coroutines, sets
-		// Time back to 0, clears input, GUI labels and the Resources cache, and reads PlayerPrefs
-		// again from the new persistentDataPath.
+		// Time back to 0, clears input, GUI labels and the Resources cache, sets the platform back to
+		// Android, makes the persistentDataPath folder and reads PlayerPrefs again from it.
 		public static void Init(string resourcesFolder, string persistentDataPath)
 		{
 			Runtime.Reset();
 			Input.Reset();
 			Application.platformValue = RuntimePlatform.Android;
 			Application.dataPath = persistentDataPath;
+			if (!string.IsNullOrEmpty(persistentDataPath)) Directory.CreateDirectory(persistentDataPath);
 			Application.lastURL = null;
 			QuitRequested = false;
 			Resources.Reset(resourcesFolder);

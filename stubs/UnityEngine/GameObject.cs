@@ -6,12 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions
-	{
-		RequireReceiver = 0,
-		DontRequireReceiver = 1,
-	}
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
@@ -26,11 +20,6 @@ namespace UnityEngine
 		public GameObject(string name) : this(name, (Transform)null)
 		{
 			Runtime.Register(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		// A bare object with a Transform, not registered in the scene yet (views and clones).
@@ -130,55 +119,31 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		// Depth first from this object, on active objects only.
 		public T GetComponentInChildren<T>()
 		{
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>()
 		{
-			return GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
 			List<T> list = new List<T>();
-			CollectInChildren(this, includeInactive, list);
+			CollectInChildren(this, list);
 			return list.ToArray();
 		}
 
-		static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> list)
+		static void CollectInChildren<T>(GameObject go, List<T> list)
 		{
-			if (!includeInactive && !go.ActiveInTree) return;
+			if (!go.ActiveInTree) return;
 			foreach (Component c in go.components)
 				if (c is T && !c.destroyed) list.Add((T)(object)c);
 			foreach (Transform child in go.m_Transform.children.ToArray())
-				CollectInChildren(child.gameObject, includeInactive, list);
+				CollectInChildren(child.gameObject, list);
 		}
 
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
+		// Calls the method of that name (any access) on every MonoBehaviour of this active object.
 		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
-		// Calls the method of that name (any access) on every MonoBehaviour of this object.
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
 			if (activeInHierarchy)
@@ -194,7 +159,7 @@ namespace UnityEngine
 					Runtime.Invoke(mb, m, args);
 				}
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 

@@ -44,11 +44,6 @@ namespace UnityEngine
 			return Cloner.Instantiate(original);
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Cloner.Instantiate(original);
-		}
-
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
 		public static void Destroy(Object obj, float t)
@@ -56,8 +51,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			Runtime.ScheduleDestroy(obj, t);
 		}
-
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
@@ -73,11 +66,6 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type)
 		{
 			return Runtime.FindObjectOfType(type);
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)Runtime.FindObjectOfType(typeof(T));
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

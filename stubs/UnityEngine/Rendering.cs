@@ -10,8 +10,6 @@ namespace UnityEngine
 		[SerializeField]
 		float m_OrthographicSize = 5f;
 
-		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-
 		// The first enabled camera on an active object, null when there is none.
 		public static Camera main
 		{

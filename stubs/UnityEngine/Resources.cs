@@ -84,7 +84,7 @@ namespace UnityEngine
 			}
 			else if (kind == typeof(Texture2D))
 			{
-				Texture2D tex = new Texture2D(2, 2);
+				Texture2D tex = new Texture2D(2, 2, TextureFormat.RGBA32, false);
 				if (!tex.LoadImage(File.ReadAllBytes(file)))
 				{
 					Debug.LogError("Resources: " + file + " is not a PNG this stand-in can read.");

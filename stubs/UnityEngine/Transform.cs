@@ -84,11 +84,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 
-		public int GetSiblingIndex()
-		{
-			return (object)parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if ((object)parentTransform == null) return;
@@ -101,8 +96,6 @@ namespace UnityEngine
 		{
 			if ((object)parentTransform != null) SetSiblingIndex(parentTransform.children.Count - 1);
 		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
 		// A direct child by name, or a path "a/b" of children; inactive children are found too.
 		public Transform Find(string name)
@@ -150,12 +143,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return (object)parentTransform == null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale); }
@@ -185,10 +172,6 @@ namespace UnityEngine
 		Vector2 m_SizeDelta = new Vector2(100f, 100f);
 		[SerializeField]
 		Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-		[SerializeField]
-		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-		[SerializeField]
-		Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 
 		// Anchors at the parent's centre: the anchored position is the local position's x and y.
 		public Vector2 anchoredPosition
@@ -201,13 +184,5 @@ namespace UnityEngine
 
 		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 
-		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-
-		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-
-		public Rect rect
-		{
-			get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); }
-		}
 	}
 }
