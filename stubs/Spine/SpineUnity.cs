@@ -9,7 +9,7 @@ namespace Spine.Unity {
 	/// Loaded from a Resources .asset file: the names of the skins, animations, slots and bones.
 	/// </summary>
 	public class SkeletonDataAsset : ScriptableObject {
-		public string[] skins = new string[0];
+		public string[] skins = { "default" };
 		public string[] animations = new string[0];
 		public string[] slots = new string[0];
 		public string[] bones = new string[0];
