@@ -352,9 +352,10 @@ namespace Evolve.Util
                     using (MemoryStream mStream = new MemoryStream(src))
                     using (CryptoStream ctStream = new CryptoStream(mStream, decryptor, CryptoStreamMode.Read))
                     {
-                        // A single Read may return fewer bytes than requested, and the returned
-                        // count is not checked.
-                        ctStream.Read(dst, 0, dst.Length);
+                        // A single Read may return fewer bytes than requested (the last block
+                        // comes with a later Read), so it is read until the end.
+                        int total = 0, read;
+                        while ((read = ctStream.Read(dst, total, dst.Length - total)) > 0) total += read;
                     }
                 }
                 catch
