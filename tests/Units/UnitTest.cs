@@ -41,11 +41,28 @@ namespace Units
 			EngineHost.Init(resources ?? GameRun.ResourcesFolder, SaveFolder);
 		}
 
+		// The example's host after Boot, for its typed commands.
+		protected ConsoleHost Host { get; private set; }
+
 		// Boots the game as the example does and runs until the home screen has started.
 		protected void Boot(string resources = null)
 		{
-			new ConsoleHost().Boot(resources ?? GameRun.ResourcesFolder, SaveFolder);
+			Host = new ConsoleHost();
+			Host.Boot(resources ?? GameRun.ResourcesFolder, SaveFolder);
 			EngineHost.Run(3f);
+		}
+
+		// The live popup with that title, or null.
+		protected static CanvasPopupEntity Popup(string title)
+		{
+			foreach (CanvasPopupEntity p in UnityEngine.Object.FindObjectsOfType<CanvasPopupEntity>())
+				if (p.transform.Find("Window/TitleText").GetComponent<UnityEngine.UI.Text>().text == title) return p;
+			return null;
+		}
+
+		protected static string Text(Component root, string path)
+		{
+			return root.transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 		}
 
 		public void Dispose()
