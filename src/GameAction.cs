@@ -934,7 +934,7 @@ public class GameAction : EV_Action
 		PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_START_DATE, now.ToString());
 
 		//レア限定のタイムリミット設定
-		if((enemy.type == 2) && (this.limit_time_pref == null))
+		if((enemy.type == 2) && string.IsNullOrEmpty(this.limit_time_pref))
 		{
 			DateTime limit_time = now.AddMinutes(enemy.limit_time);
 			PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_LIMIT_DATE, limit_time.ToString());
