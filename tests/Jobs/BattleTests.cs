@@ -197,11 +197,13 @@ public class BattleTests
 	public void ThroughBanksTheMoneyAndTheNextEnemyComes()
 	{
 		using var run = new GameRun().StartPlayed();
-		run.SaveBattle(1, 15000);
-		run.Do("wait 2.5", "tap ThroughButton");
+		run.Do("wait 2", "tap SearchButton", "wait 4.1", "tap OkButton", "wait 4.8");
+		ulong pending = ulong.Parse(run.Text("MoneyManText"));
+		Assert.InRange(pending, 100ul, 200ul);
+		run.Do("tap ThroughButton");
 		Assert.Equal("★スルー★", run.Text("TitleText"));
 		run.Do("tap OkButton");
-		Assert.Equal(100ul, Money());
+		Assert.Equal(pending, Money());
 		string walking = run.Show();
 		Assert.DoesNotContain("[AttackButton]", walking);
 		Assert.DoesNotContain("[ThroughButton]", walking);
@@ -209,7 +211,6 @@ public class BattleTests
 
 		run.Do("wait 3");
 		Assert.Equal("スルー成功！", run.Text("TitleText"));
-		Assert.Equal(100ul, Money());
 		DateTime before = DateTime.Now.AddSeconds(-1);
 		run.Do("tap NormalButton", "wait 3.6");
 		Assert.True(Date(PlayerPrefsConfig.PREFS_KEY_BATTLE_START_DATE) >= before);
@@ -218,7 +219,26 @@ public class BattleTests
 		Assert.Contains("[AttackButton]", next);
 		Assert.Contains("[ThroughButton]", next);
 		Assert.Equal(1f, HpBar());
-		Assert.Equal(100ul, Money());
+		Assert.Equal(pending, Money());
+	}
+
+	// A rare enemy met after a resumed battle of another gets a limit of its own, 30 minutes on,
+	// and the battle starts (the resumed battle has no saved limit). The next enemy is random, so
+	// the start is tried again until it is the rare one.
+	[Fact]
+	public void RareEnemyAfterAResumedBattleGetsItsOwnLimit()
+	{
+		using var run = new GameRun();
+		for (int tries = 0; tries < 400 && GameObject.Find("LimitTimeGroup") == null; tries++)
+		{
+			run.StartPlayed();
+			run.SaveBattle(1, 15000);
+			run.Do("wait 1.2", "tap ThroughButton", "tap OkButton", "wait 3", "tap NormalButton", "wait 2.1");
+		}
+		Assert.Contains(run.Text("LimitTimeText"), new[] { "29:59", "29:58" });
+		Assert.InRange(Date(PlayerPrefsConfig.PREFS_KEY_BATTLE_LIMIT_DATE), DateTime.Now.AddMinutes(30).AddSeconds(-3), DateTime.Now.AddMinutes(30));
+		run.Do("wait 1.5");
+		Assert.Contains("[AttackButton]", run.Show());
 	}
 
 	// 6. A defeat banks the money, sets the next battle 15 minutes on, counts the play, saves the
