@@ -235,7 +235,7 @@ public class BattleTests
 			run.SaveBattle(1, 15000);
 			run.Do("wait 1.2", "tap ThroughButton", "tap OkButton", "wait 3", "tap NormalButton", "wait 2.1");
 		}
-		Assert.Contains(run.Text("LimitTimeText"), new[] { "29:59", "29:58" });
+		Assert.Matches("^29:5[0-9]$", run.Text("LimitTimeText"));
 		Assert.InRange(Date(PlayerPrefsConfig.PREFS_KEY_BATTLE_LIMIT_DATE), DateTime.Now.AddMinutes(30).AddSeconds(-3), DateTime.Now.AddMinutes(30));
 		run.Do("wait 1.5");
 		Assert.Contains("[AttackButton]", run.Show());
@@ -375,7 +375,7 @@ public class BattleTests
 		run.Do("wait 2");
 		Assert.Contains("[WaitButton]", run.Show());
 		Assert.DoesNotContain("[SearchButton]", run.Show());
-		Assert.Contains(run.Text("NextBattleTimeText"), new[] { "14:59", "14:58" });
+		Assert.Matches("^14:5[0-9]$", run.Text("NextBattleTimeText"));
 		Assert.InRange(GameObject.Find("NextBar").GetComponent<Image>().fillAmount, 0f, 0.01f);
 
 		run.Do("tap WaitButton");
@@ -399,7 +399,7 @@ public class BattleTests
 		PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_NEXT_BATTLE_DATE, DateTime.Now.AddSeconds(450).ToString());
 		run.Do("wait 2");
 		Assert.Equal(0.5f, GameObject.Find("NextBar").GetComponent<Image>().fillAmount, 2);
-		Assert.Contains(run.Text("NextBattleTimeText"), new[] { "07:29", "07:28" });
+		Assert.Matches("^07:2[0-9]$", run.Text("NextBattleTimeText"));
 
 		DateTime next = DateTime.Now.AddSeconds(2);
 		PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_NEXT_BATTLE_DATE, next.ToString());

@@ -185,6 +185,20 @@ public class ScreenTests
 		Assert.Equal("大阪", run.Text("MapNameText"));
 	}
 
+	// Tickets stack up to 99; one more from the present leaves 99.
+	[Fact]
+	public void TicketsStopAt99()
+	{
+		using var run = new GameRun().StartPlayed();
+		Save(PlayerPrefsConfig.PREFS_KEY_FIRST_ITEM_SCENE, 1);
+		Save(PlayerPrefsConfig.PREFS_KEY_ITEM + 202, 99);
+		Save(PlayerPrefsConfig.PREFS_KEY_ITEM + 203, 99);
+		run.Do("wait 2", "tap ItemButton", "wait 2", "tap BuyButton", "tap OkButton", "wait 0.5", "tap NormalButton", "wait 0.5");
+		Assert.Equal(99, Int(PlayerPrefsConfig.PREFS_KEY_ITEM + 202));
+		Assert.Equal(99, Int(PlayerPrefsConfig.PREFS_KEY_ITEM + 203));
+		Assert.Equal(new[] { "所持数99", "所持数99" }, Lines(run.Show(), "ItemOwnedText: 所持").Select(l => l.Substring(15)));
+	}
+
 	// Leaving a battle by the footer saves it (without a new push); a ticket used meanwhile adds
 	// its stay day but leaves the map as it is, and the home resumes the battle.
 	[Fact]
