@@ -77,8 +77,12 @@ public class ConsoleHost
 				output.WriteLine("unknown command: " + commandLine);
 				break;
 		}
-		if (EngineHost.QuitRequested)
+		// as Unity, Application.Quit sends OnApplicationQuit before the end
+		if (EngineHost.QuitRequested && !Ended)
+		{
+			EngineHost.Quit();
 			Ended = true;
+		}
 		return output.ToString();
 	}
 
