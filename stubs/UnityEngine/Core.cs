@@ -25,7 +25,7 @@ namespace UnityEngine
 	{
 		static bool pendingPress, pendingBack;
 		static Vector3 pendingPosition;
-		static bool mouseDown, mouseHeld, mouseUp;
+		static bool mouseDown, mouseHeld;
 		static bool escapeDown;
 		static Vector3 position;
 
@@ -42,7 +42,6 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			mouseUp = mouseHeld;
 			mouseDown = mouseHeld = pendingPress;
 			if (pendingPress) position = pendingPosition;
 			escapeDown = pendingBack;
@@ -51,7 +50,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			pendingPress = pendingBack = mouseDown = mouseHeld = mouseUp = escapeDown = false;
+			pendingPress = pendingBack = mouseDown = mouseHeld = escapeDown = false;
 			position = pendingPosition = Vector3.zero;
 		}
 
@@ -60,8 +59,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
-
-		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 
 		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && escapeDown; }
 	}

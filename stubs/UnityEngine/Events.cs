@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with run-time
-// listeners (AddListener/RemoveListener/RemoveAllListeners/Invoke).
+// listeners (AddListener/RemoveAllListeners/Invoke).
 using System;
 using System.Collections.Generic;
 
@@ -17,11 +17,6 @@ namespace UnityEngine.Events
 
 		internal void Add(Delegate call) { listeners.Add(call); }
 
-		internal void Remove(Delegate call)
-		{
-			int i = listeners.LastIndexOf(call);
-			if (i >= 0) listeners.RemoveAt(i);
-		}
 
 		public void RemoveAllListeners() { listeners.Clear(); }
 	}
@@ -30,8 +25,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
-
-		public void RemoveListener(UnityAction call) { Remove(call); }
 
 		public void Invoke()
 		{
@@ -43,8 +36,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{

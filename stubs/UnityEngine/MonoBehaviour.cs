@@ -20,20 +20,6 @@ namespace UnityEngine
 			return Runtime.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.owner == this) Runtime.StopCoroutine(routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Runtime.StopCoroutine(this, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Runtime.StopCoroutines(this);
-		}
 
 		public static void print(object message)
 		{

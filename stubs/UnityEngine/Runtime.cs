@@ -368,12 +368,6 @@ namespace UnityEngine
 			coroutines.Remove(c);
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == (object)owner && c.routine == routine) StopCoroutine(c);
-		}
-
 		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines.ToArray())

@@ -99,37 +99,22 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		[Serializable]
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
 		[SerializeField]
 		float m_MinValue = 0f;
 		[SerializeField]
 		float m_MaxValue = 1f;
 		[SerializeField]
 		float m_Value;
-		[SerializeField]
-		SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public float minValue { get { return m_MinValue; } set { m_MinValue = value; } }
 
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; } }
 
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-		// Kept between minValue and maxValue; a change is reported to onValueChanged.
+		// Kept between minValue and maxValue.
 		public float value
 		{
 			get { return m_Value; }
-			set
-			{
-				float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
-				if (v == m_Value) return;
-				m_Value = v;
-				m_OnValueChanged.Invoke(v);
-			}
+			set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
 		}
 	}
 
