@@ -32,8 +32,13 @@ public class ConsoleHost
 			case "":
 				break;
 			case "tap":
-				Button button = UnityEngine.Object.FindObjectsOfType<Button>()
-					.Where(b => Named(b.transform, arg)).OrderByDescending(b => b.GetInstanceID()).FirstOrDefault();
+				// tap NAME N clicks the Nth of the buttons of that name (1 = the first created)
+				int space = arg.LastIndexOf(' ');
+				int? nth = space > 0 && int.TryParse(arg.Substring(space + 1), out int n) ? n : (int?)null;
+				string name = nth.HasValue ? arg.Substring(0, space) : arg;
+				Button[] named = UnityEngine.Object.FindObjectsOfType<Button>()
+					.Where(b => Named(b.transform, name)).OrderBy(b => b.GetInstanceID()).ToArray();
+				Button button = nth.HasValue ? named.ElementAtOrDefault(nth.Value - 1) : named.LastOrDefault();
 				if (button == null)
 					output.WriteLine("no button " + arg);
 				else if (button.interactable && button.enabled)

@@ -258,19 +258,18 @@ public class AlphaMaskGenerator
 
 					float cw;
 
-					float cz = context.RectValue.y;
+					float cz = context.RectValue.y * HeightRate;
 					ca = 0;
 					for (int y = 0; y < context.RectValue.height; ++y) {
-						cw = context.RectValue.x;
+						cw = context.RectValue.x * WidthRate;
 						colorRed = 0;
 
 						for (int x = 0; x < context.RectValue.width; ++x) {
 							index = (int)cw + (TexHeight - 1 - (int)cz) * TexWidth;
 							if(index >= 0 && index < TexWidth*TexHeight){
-								// Only the source alpha is copied. The source index uses the
-								// truncated row (ca) times the image width plus the column
-								// (colorRed).
-								_colArray [index].a = _texBuf [(int)(colorRed + (int)ca * (int)imWidth)].a;
+								// Only the source alpha is copied. The source row (ca) counts from
+								// the top, as the mask row does; GetPixels32 gives rows bottom first.
+								_colArray [index].a = _texBuf [(int)(colorRed + ((int)imHeight - 1 - (int)ca) * (int)imWidth)].a;
 							}
 							cw += ta2;
 							colorRed += xgrad2;

@@ -194,8 +194,8 @@ public class Enemy : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// flg 1 scales the enemy in over 3 seconds and may start the rare-enemy timer (type 2); flg 2
-	/// shows it at once.
+	/// flg 1 scales the enemy in over 3 seconds; flg 2 shows it at once. A rare enemy (type 2)
+	/// starts its timer either way.
 	/// </summary>
 	public void enemyFadeIn(int id, int type, string name, int limit_time, int flg ,string limit_time_pref = null){
 		enemyObject = GameObjectFactory.CreateGameObject(enemyPrefabs, enemyGroup);
@@ -203,22 +203,22 @@ public class Enemy : MonoBehaviour {
 		StartCoroutine(ChangeFlg(flg));
 		if(flg == 1) {
 			iTween.ScaleFrom(enemyObject,iTween.Hash("x", 0, "y", 0, "z", 0, "time", 3));
-			if(type == 2) {
-				//key=PREFS_KEY_BATTLE_LIMIT_DATE
-				//value="2016年8月13日 10:37:48"
-				//日時をdatetime形式にパースする
-				if(limit_time_pref == null){
-					// The stored value must be a date string DateTime.Parse accepts, or this
-					// throws.
-					limitTime = DateTime.Parse(PlayerPrefsUtil.LoadString(PlayerPrefsConfig.PREFS_KEY_BATTLE_LIMIT_DATE));
-					Debug.Log("レア敵タイムリミット：" + limitTime);
-				}else{
-					limitTime = DateTime.Parse(limit_time_pref);
-					Debug.Log("保存されていた制限時間：" + limitTime);
-				}
-				limitTimeGroup.SetActive(true);
-				doubleTextObj.SetActive(true);
+		}
+		if(type == 2) {
+			//key=PREFS_KEY_BATTLE_LIMIT_DATE
+			//value="2016年8月13日 10:37:48"
+			//日時をdatetime形式にパースする
+			if(limit_time_pref == null){
+				// The stored value must be a date string DateTime.Parse accepts, or this
+				// throws.
+				limitTime = DateTime.Parse(PlayerPrefsUtil.LoadString(PlayerPrefsConfig.PREFS_KEY_BATTLE_LIMIT_DATE));
+				Debug.Log("レア敵タイムリミット：" + limitTime);
+			}else{
+				limitTime = DateTime.Parse(limit_time_pref);
+				Debug.Log("保存されていた制限時間：" + limitTime);
 			}
+			limitTimeGroup.SetActive(true);
+			doubleTextObj.SetActive(true);
 		}
 		if(flg == 2) {
 			iTween.ScaleFrom(enemyObject, iTween.Hash("x", 0,"y", 0,"z", 0,"time", 0));

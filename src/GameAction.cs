@@ -619,6 +619,7 @@ public class GameAction : EV_Action
 			PlayerPrefsUtil.SaveLong(PlayerPrefsConfig.PREFS_KEY_ENEMY_HP, hp);
 			//所持しているお金（保存している額＋獲得予定）
 			this.saveData(getMoney);
+			getMoney = 0;
 			//バトル中断時間
 			DateTime now = DateTime.Now;
 			PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_QUIT_DATE, now.ToString());
@@ -919,6 +920,8 @@ public class GameAction : EV_Action
 		isBroken = false;
 		//ガメる予定金額
 		getMoney = 0;
+		//中断から再開したレア敵の制限時間は使わない
+		limit_time_pref = null;
 		//遭遇判定
 		int enemy_id = RamdamEnemy(this.mapId);
 		//敵のステータスを取り出す
@@ -934,7 +937,7 @@ public class GameAction : EV_Action
 		PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_START_DATE, now.ToString());
 
 		//レア限定のタイムリミット設定
-		if((enemy.type == 2) && string.IsNullOrEmpty(this.limit_time_pref))
+		if((enemy.type == 2) && this.limit_time_pref == null)
 		{
 			DateTime limit_time = now.AddMinutes(enemy.limit_time);
 			PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_LIMIT_DATE, limit_time.ToString());
@@ -1130,13 +1133,11 @@ public class GameAction : EV_Action
 	/// </summary>
 	private IEnumerator AutoAttack()
 	{
-		// The loop stops when isAttacking turns false, but one pending attack may still run after
-		// the one-second wait.
 		while (isAttacking)
 		{
 			//1秒ごとに自動攻撃を呼んでいる
 			yield return new WaitForSeconds(1);
-			attack(ATTACK_KIND_AUTO);
+			if (isAttacking) attack(ATTACK_KIND_AUTO);
 		}
 	}
 
@@ -1699,6 +1700,9 @@ public class GameAction : EV_Action
 
 		//事前にセーブ
 		saveData(getMoney);
+		//バトル終了、中断データ削除
+		isBattle = false;
+		this.deletePrefsData();
 		//キャラクターの服セーブ
 		this.UpdatePrefsData();
 
@@ -1775,9 +1779,13 @@ public class GameAction : EV_Action
 	/// <param name="BackGroundTimeUp"> アプリ外から時間経過で処理する時BACK_GROUND </param>
 	public IEnumerator timeUp(int BackGroundTimeUp)
 	{
+		isAttacking = false;
 		//切れたときに敵消失演出
 		if (BackGroundTimeUp == FORE_GROUND)
 		{
+			this.AttackButtonObj.SetActive(false);
+			this.footer.SetSkillButton();
+			this.footer.SetThroughButton();
 			enemyGroup.enemyThrough(enemy.id);
 			yield return new WaitForSeconds(2);
 
@@ -1785,7 +1793,6 @@ public class GameAction : EV_Action
 			saveData(getMoney);
 		}
 
-		isAttacking = false;
 		isBattle = false;
 		animator.SetTrigger("through");
 		if (subchara1Obj)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Evolve.Util;
 using UnityEngine.Events;
 using Evolve.Plugin;
@@ -333,9 +334,8 @@ public class SceneManager : MonoBehaviour
         //終了時に、スタックを戻して背景表示を行う
         entity.onCloseListener += () =>
         {
-            // Closing removes the top of the stack, not this entity itself, so popups must close
-            // in reverse order of being added.
-            if (popupStack.Count > 0) popupStack.Pop();
+            //閉じたポップアップ自身をスタックから外す
+            popupStack = new Stack<CanvasPopupEntity>(popupStack.Where(p => p != entity).Reverse());
             //その下にポップアップがあるかチェック
             if (popupStack.Count > 0)
             {

@@ -52,10 +52,12 @@ public class GameRun : IDisposable
 	}
 
 	// The keys GameAction.SaveBattleData writes when a battle is left, for an auto attack of 100 a
-	// second; the battle's start and a rare enemy's limit as the encounter wrote them.
+	// second; the battle's start and a rare enemy's limit as the encounter wrote them. The dates
+	// are saved in whole seconds; a battle left just now is dated within the next second, so that
+	// no second of damage while away is counted for it.
 	public void SaveBattle(int enemyId, long hp, int leftSecondsAgo = 0, DateTime? limit = null)
 	{
-		DateTime left = DateTime.Now.AddSeconds(-leftSecondsAgo);
+		DateTime left = DateTime.Now.AddSeconds(leftSecondsAgo == 0 ? 1 : -leftSecondsAgo);
 		PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_ENEMY_ID, enemyId);
 		PlayerPrefsUtil.SaveLong(PlayerPrefsConfig.PREFS_KEY_ENEMY_HP, hp);
 		PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_START_DATE, left.ToString());

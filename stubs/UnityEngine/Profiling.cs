@@ -7,12 +7,15 @@ namespace UnityEngine.Profiling
 	{
 		public static long GetTotalAllocatedMemory() { return GC.GetTotalMemory(false); }
 
-		public static long GetTotalReservedMemory() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
+		public static long GetTotalReservedMemory() { return HeapSize(); }
 
-		public static long GetMonoHeapSize() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
+		public static long GetMonoHeapSize() { return HeapSize(); }
 
 		public static long GetMonoUsedSize() { return GC.GetTotalMemory(false); }
 
 		public static long usedHeapSize { get { return GC.GetTotalMemory(false); } }
+
+		// the heap's size at the last collection (0 before the first), never below the memory in use
+		static long HeapSize() { return Math.Max(GC.GetGCMemoryInfo().HeapSizeBytes, GC.GetTotalMemory(false)); }
 	}
 }

@@ -208,8 +208,10 @@ public class BattleTests
 		Assert.DoesNotContain("[AttackButton]", walking);
 		Assert.DoesNotContain("[ThroughButton]", walking);
 		Assert.Null(run.Text("EnemyLevelText"));
+		run.Do("wait 1.1"); // no auto attack lands after the through
+		Assert.Equal(pending.ToString(), run.Text("MoneyManText"));
 
-		run.Do("wait 3");
+		run.Do("wait 1.9");
 		Assert.Equal("スルー成功！", run.Text("TitleText"));
 		DateTime before = DateTime.Now.AddSeconds(-1);
 		run.Do("tap NormalButton", "wait 3.6");
@@ -222,19 +224,33 @@ public class BattleTests
 		Assert.Equal(pending, Money());
 	}
 
-	// A rare enemy met after a resumed battle of another gets a limit of its own, 30 minutes on,
-	// and the battle starts (the resumed battle has no saved limit). The next enemy is random, so
-	// the start is tried again until it is the rare one.
+	// The through ends the battle: a quit after it saves no battle and banks nothing again, and the
+	// skipped enemy does not come back on the next start.
+	[Fact]
+	public void NoBattleIsSavedAfterTheThrough()
+	{
+		using var run = new GameRun().StartPlayed();
+		run.SaveBattle(1, 15000);
+		run.Do("wait 2.5", "tap ThroughButton", "tap OkButton", "wait 3.5", "quit");
+		Assert.Equal(100ul, Money());
+		Assert.False(PlayerPrefs.HasKey(PlayerPrefsConfig.PREFS_KEY_ENEMY_ID));
+		run.Start().Do("wait 2");
+		Assert.Contains("[SearchButton]", run.Show());
+	}
+
+	// A rare enemy met after a resumed rare battle gets a limit of its own, 30 minutes on, and the
+	// battle starts. The next enemy is random, so the start is tried again until it is the rare one.
 	[Fact]
 	public void RareEnemyAfterAResumedBattleGetsItsOwnLimit()
 	{
 		using var run = new GameRun();
-		for (int tries = 0; tries < 400 && GameObject.Find("LimitTimeGroup") == null; tries++)
+		int tries = 0;
+		do
 		{
 			run.StartPlayed();
-			run.SaveBattle(1, 15000);
+			run.SaveBattle(4, 9000000, limit: DateTime.Now.AddMinutes(20));
 			run.Do("wait 1.2", "tap ThroughButton", "tap OkButton", "wait 3", "tap NormalButton", "wait 2.1");
-		}
+		} while (++tries < 400 && GameObject.Find("LimitTimeGroup") == null);
 		Assert.Matches("^29:5[0-9]$", run.Text("LimitTimeText"));
 		Assert.InRange(Date(PlayerPrefsConfig.PREFS_KEY_BATTLE_LIMIT_DATE), DateTime.Now.AddMinutes(30).AddSeconds(-3), DateTime.Now.AddMinutes(30));
 		run.Do("wait 1.5");
@@ -335,30 +351,33 @@ public class BattleTests
 		Assert.DoesNotContain("[AttackButton]", run.Show());
 	}
 
-	// ... and one met in the screen counts its limit down and runs off when it passes, banking
-	// what was drained. A rare enemy met after a resumed rare battle keeps the limit saved with it;
-	// the next enemy is random, so the start is tried again until it is the rare one.
+	// ... and one in the screen, resumed from its save, counts its limit down and runs off when it
+	// passes: the attacks stop before it leaves, and what was drained is banked.
 	[Fact]
 	public void RareEnemyRunsOffInTheScreen()
 	{
-		using var run = new GameRun();
-		DateTime limit = DateTime.MinValue;
-		for (int tries = 0; tries < 400 && GameObject.Find("LimitTimeGroup") == null; tries++)
+		using var run = new GameRun().StartPlayed();
+		DateTime limit = DateTime.Parse(DateTime.Now.AddSeconds(4).ToString());
+		run.SaveBattle(4, 9000000, limit: limit);
+		System.IO.TextWriter error = Console.Error;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetError(log);
+		try
 		{
-			run.StartPlayed();
-			limit = DateTime.Parse(DateTime.Now.AddSeconds(3).ToString());
-			run.SaveBattle(4, 9000000, limit: limit);
-			run.Do("wait 1.2", "tap ThroughButton", "tap OkButton", "wait 3", "tap NormalButton", "wait 2.1");
-		}
-		Assert.NotNull(GameObject.Find("DoubleText"));
-		Assert.Matches("^00:0[0-3]$", run.Text("LimitTimeText"));
-		run.Do("wait 2.5");
-		ulong banked = Money();
+			run.Do("wait 2.5");
+			Assert.NotNull(GameObject.Find("DoubleText"));
+			Assert.Matches("^00:0[0-4]$", run.Text("LimitTimeText"));
 
-		while (DateTime.Now <= limit) System.Threading.Thread.Sleep(20);
-		Assert.True(run.RunUntil(() => run.Text("TitleText") == "TimeUp", 3));
+			while (DateTime.Now <= limit) System.Threading.Thread.Sleep(20);
+			Assert.True(run.RunUntil(() => !run.Show().Contains("[AttackButton]"), 0.5f));
+			Assert.DoesNotContain("[ThroughButton]", run.Show());
+			Assert.DoesNotContain("[SkillButton]", run.Show());
+			Assert.True(run.RunUntil(() => run.Text("TitleText") == "TimeUp", 3));
+		}
+		finally { Console.SetError(error); }
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.Equal("石油王は足早に逃げていった。。。", run.Text("DetailText"));
-		Assert.True(Money() >= banked + 200);
+		Assert.True(Money() >= 200);
 		Assert.Equal(run.Text("MoneyManText"), Money().ToString());
 		Assert.False(PlayerPrefs.HasKey(PlayerPrefsConfig.PREFS_KEY_ENEMY_ID));
 		run.Do("tap NormalButton", "wait 2");
@@ -501,6 +520,17 @@ public class BattleTests
 		run.Do("resume", "wait 2");
 		Assert.Contains("[AttackButton]", run.Show());
 		Assert.InRange(HpBar(), 14800f / 15000 - 0.001f, 14900f / 15000 + 0.001f);
+	}
+
+	// A pause and then a quit (the app closed while away) bank the drained money once.
+	[Fact]
+	public void PauseThenQuitBanksTheMoneyOnce()
+	{
+		using var run = new GameRun().StartPlayed();
+		run.SaveBattle(1, 15000);
+		run.Do("wait 2.5", "pause", "quit");
+		Assert.Equal(100ul, Money());
+		Assert.Equal(14900, PlayerPrefsUtil.LoadLong(PlayerPrefsConfig.PREFS_KEY_ENEMY_HP));
 	}
 
 	// 11. The third play brings the review prompt once; its yes opens the store.

@@ -39,6 +39,24 @@ namespace Units
 			Assert.True(first == null);
 		}
 
+		// the first popup ends its close after its button opened the second: it leaves the stack
+		// itself, and the back key then closes the second
+		[Fact]
+		public void APopupOpenedByAnotherPopupsButton_ClosesByBack()
+		{
+			Boot();
+			CanvasPopupEntity second = null;
+			CanvasPopupEntity first = PopupFactory.CreateOkPopup("first", "", "OK", () => second = PopupFactory.CreateOkPopup("second", "", "OK", null));
+			Host.Execute("tap OkButton");
+			EngineHost.Run(0.5f);
+			Assert.True(first == null);
+			Assert.True(Bg(second));
+
+			Host.Execute("back");
+			EngineHost.Run(0.5f);
+			Assert.True(second == null);
+		}
+
 		[Fact]
 		public void APopupShownDuringAScreenLoad_ClosesAtOnce()
 		{

@@ -34,7 +34,7 @@ namespace Units
 			System.Func<int, int, byte> alpha = (x, y) => ((Color32)tex.GetPixel(x / 10, 127 - y / 10)).a; // screen y grows downward
 
 			Texture2D image = new Texture2D(2, 2, TextureFormat.RGBA32, false);
-			image.SetPixels32(new[] { new Color32(0, 0, 0, 255), new Color32(0, 0, 0, 0), new Color32(0, 0, 0, 255), new Color32(0, 0, 0, 0) });
+			image.SetPixels32(new[] { new Color32(0, 0, 0, 30), new Color32(0, 0, 0, 40), new Color32(0, 0, 0, 10), new Color32(0, 0, 0, 20) }); // rows bottom first
 			mask.AddSquare(0, 0, 100, 50);
 			mask.AddCircle(360, 640, 100);
 			mask.AddFadeCircle(200, 1000, 100, 50);
@@ -47,11 +47,12 @@ namespace Units
 			Assert.Equal(0, alpha(300, 1000));
 			Assert.Same(tex, mask.GetAlphaMaskMaterial().GetTexture("_MaskTex"));
 
-			// an image gives its alpha, stretched to the size drawn; Reset cleared the shapes before
+			// an image gives its alpha at its scaled place, the right way up, stretched to the size
+			// drawn; Reset cleared the shapes before
 			mask.Reset();
-			mask.AddImage(image, 0, 0, 40, 40);
+			mask.AddImage(image, 400, 40, 40, 40);
 			mask.Apply();
-			Assert.Equal((255, 255, 0, 0), (alpha(0, 0), alpha(15, 35), alpha(25, 0), alpha(360, 640)));
+			Assert.Equal((10, 20, 30, 40, 0), (alpha(405, 45), alpha(435, 45), alpha(405, 75), alpha(435, 75), alpha(360, 640)));
 		}
 
 		[Fact]
