@@ -128,7 +128,10 @@ public class AppLovinManager : MonoBehaviour {
 			// 何もしない
 		} else if(ev.Contains("LOADINTERFAILED")) {
 			//動画読込失敗
-			CallRewardFailedEvent();
+			// A failed preload leaves a video that is playing to its own result.
+			if(!isPlayAd) {
+				CallRewardFailedEvent();
+			}
 		} else if(ev.Contains("LOADREWARDEDFAILED")) {
 
 			//動画読込失敗

@@ -70,9 +70,9 @@ public class AttackPoint :  MonoBehaviour
 	}
 
 	/// <summary>
-	/// Splits the number into 4-digit groups for 兆, 億 and 万, and keeps only the first 12 digits
-	/// after padding. For example, 123456789 gives "1億2345万". Digits below 10,000 are dropped, and
-	/// 0 gives an empty string.
+	/// Splits the number, counted in 万 as the header's Money shows it, into 4-digit groups for 兆,
+	/// 億 and 万 after padding to 12 digits. For example, 123456789 gives "1兆2345億6789万", and 0
+	/// gives an empty string.
 	/// </summary>
 	public string MoneyChangeDisplay (long money){
 		string newStr = money.ToString().PadLeft(12, '0');

@@ -190,7 +190,7 @@ public class CanvasPopupEntity : MonoBehaviour
 	{
 		
 		// Uses the same 4-digit unit grouping as AttackPoint.MoneyChangeDisplay, so its result is
-		// also empty for zero and for values below 10,000.
+		// also empty for zero.
 		string newStr = money.ToString().PadLeft(12, '0');
 		string str0 ;
 		string str1 ;
@@ -312,7 +312,7 @@ public class CanvasPopupEntity : MonoBehaviour
 		pb.button.onClick.AddListener(action);
 		// Listeners are added, never replaced, so calling this again stacks the actions.
 		pb.button.onClick.AddListener ( ()=> SoundManager.Instance.PlaySE ("Se/button_push") );
-		this.isOkEnable = true;
+		this.isOkEnable = interactable;
 	}
 
 	public void SetNgAction(UnityAction action, bool interactable = true)
@@ -324,6 +324,7 @@ public class CanvasPopupEntity : MonoBehaviour
 		pb.button.interactable = interactable;
 		pb.button.onClick.AddListener(action);
 		pb.button.onClick.AddListener (()=>SoundManager.Instance.PlaySE ("Se/cancel") );
+		this.isNgEnable = interactable;
 	}
 
 	private PopupButton GetPopupButton(PopupButton.ButtonType type)

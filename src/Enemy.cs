@@ -66,8 +66,8 @@ public class Enemy : MonoBehaviour {
 				limitTimeText.text = ts.ToString().Substring(3, 5);
 			}else {
 				if(timeupFlg == false) {
-					// Set before raising the event so the time-up event fires only once; it is not
-					// cleared anywhere in this class.
+					// Set before raising the event so the time-up event fires only once; the next
+					// rare enemy's enemyFadeIn clears it.
 					timeupFlg = true;
 					//制限時間タイムオーバーイベント発行
 					enemyTimeUpEvent();
@@ -219,6 +219,7 @@ public class Enemy : MonoBehaviour {
 			}
 			limitTimeGroup.SetActive(true);
 			doubleTextObj.SetActive(true);
+			timeupFlg = false;
 		}
 		if(flg == 2) {
 			iTween.ScaleFrom(enemyObject, iTween.Hash("x", 0,"y", 0,"z", 0,"time", 0));

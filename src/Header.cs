@@ -246,9 +246,9 @@ public class Header : MonoBehaviour
     /// <param name="money"></param>
     public string MoneyChangeDisplay(long money)
     {
-        // Splits into 4-digit groups of 兆, 億 and 万: 123456789 gives "1億2345万". The last four
-        // digits are dropped, so values under 10000 give an empty string, and values of 10^12 or
-        // more make the string longer than 12, which shifts the groups.
+        // Splits the amount, counted in 万 as Money shows it, into 4-digit groups of 兆, 億 and 万:
+        // 1000000 gives "100億" and 0 an empty string. Values of 10^12 or more make the string
+        // longer than 12, which shifts the groups.
         string strs = money.ToString().PadLeft(12,'0');
         string 出力結果兆 = strs.Substring(0, 4);
         string 出力結果億 = strs.Substring(4, 4);

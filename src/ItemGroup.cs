@@ -53,18 +53,18 @@ public class ItemGroup : MonoBehaviour {
 		itemObj.name = "item" + item.id;
 		itemObj.GetComponent<ItemParts>().Init(item, have_item);
 
-		// The handler sends the values captured at creation, including have_item, and ignores the
-		// arguments ItemParts passes.
+		// The handler sends the item's values with the count ItemParts passes, which follows
+		// updateItemParts.
 		itemObj.GetComponent<ItemParts>().itemUse +=
 			(string item_name, int item_type, string item_detail,int item_price,int item_id, int item_have_item) => {
-				itemUseGroup(item.name, item.type, item.detail, item.price, item.id, have_item);
+				itemUseGroup(item.name, item.type, item.detail, item.price, item.id, item_have_item);
 		};
 
 		itemObj.GetComponent<ItemParts>().showVideo +=
 			(string item_name, int item_type, string item_detail,int item_price,int item_id, int item_have_item) => {
 				// showVideoGroup is declared with the ItemUseGroup delegate type; raising it with
 				// no subscriber throws.
-				showVideoGroup(item.name, item.type, item.detail, item.price, item.id, have_item);
+				showVideoGroup(item.name, item.type, item.detail, item.price, item.id, item_have_item);
 		};
 	}
 

@@ -23,6 +23,9 @@ public class ItemParts : MonoBehaviour {
 	public delegate void ShowVideo (string name, int type, string detail, int price, int id, int have_item);
 	public event ShowVideo showVideo;
 
+	// The count last shown by update_text.
+	private int haveItem;
+
 	// Use this for initialization
 	void Start () {
 		SetEvent();
@@ -54,7 +57,7 @@ public class ItemParts : MonoBehaviour {
 		if(item.id == 201){
 			buyButtonText.text = "動画を見る";
 			buyButton.onClick.AddListener(()=>{
-				showVideo(item.name, item.type, item.detail, item.price, item.id, have_item);
+				showVideo(item.name, item.type, item.detail, item.price, item.id, haveItem);
 				SoundManager.Instance.PlaySE("Se/button_push");
 			});
 
@@ -74,19 +77,20 @@ public class ItemParts : MonoBehaviour {
 
 		//使うボタン
 		useButton.onClick.AddListener(()=>{
-			// have_item is the count captured at Init, not the value shown after later update_text
-			// calls.
-			itemUse(item.name, item.type, item.detail, item.price, item.id, have_item);
+			itemUse(item.name, item.type, item.detail, item.price, item.id, haveItem);
 			SoundManager.Instance.PlaySE("Se/button_push");
 		});
 	}
 
 	public void update_text(int type, int have_item){
+		haveItem = have_item;
 		//消費系アイテムの場合
 		if(type == 2){
 			ownedText.text = "所持数" + have_item;
 			if(have_item >= 1){
 				useButtonObj.SetActive(true);
+			}else{
+				useButtonObj.SetActive(false);
 			}
 		}
 

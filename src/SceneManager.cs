@@ -304,12 +304,12 @@ public class SceneManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Peek returns the top of the stack, which after a push is the current scene itself, not the
-    /// one before it.
+    /// The top of the stack is the current scene, so the previous one is the next below it (null
+    /// when there is none).
     /// </summary>
     public Scene GetPrevScene()
     {
-        return sceneStack.Peek();
+        return sceneStack.ElementAtOrDefault(1);
     }
 
     private void OutputStackScene()

@@ -87,7 +87,9 @@ public class ScreenTests
 	public void FooterScreensAndTheBackKey()
 	{
 		using var run = new GameRun().StartPlayed();
-		run.Do("wait 2", "tap ItemButton", "wait 2");
+		run.Do("wait 2", "tap ItemButton");
+		Assert.Equal(SceneConfig.PATH_GAME, SceneManager.Instance.GetPrevScene().GetScenePath()); // until the item screen clears the stack
+		run.Do("wait 2");
 		Assert.Equal("ITEM画面", run.Text("TitleText"));
 		Assert.NotNull(run.Text("ItemNameText"));
 		run.Do("back", "wait 0.5");
@@ -153,7 +155,15 @@ public class ScreenTests
 		Assert.Equal(1, Int(PlayerPrefsConfig.PREFS_KEY_ITEM + id));
 		Assert.Contains("所持数1", Lines(run.Show(), "ItemOwnedText: ").Select(l => l.Substring(15)));
 
+		// a count updated in the list: none hides the use button, and the use passes the new count
+		ItemGroup group = (ItemGroup)UnityEngine.Object.FindObjectOfType(typeof(ItemGroup));
+		int passed = -1;
+		group.itemUseGroup += (name, type, detail, price, itemId, have) => passed = have;
+		group.updateItemParts(id, 2, 0);
+		Assert.DoesNotContain("[UseButton]", run.Show());
+		group.updateItemParts(id, 2, 3);
 		run.Do("tap UseButton");
+		Assert.Equal(3, passed);
 		Assert.Equal("アイテム使用", run.Text("TitleText"));
 		run.Do("tap OkButton", "wait 0.5");
 		Assert.Equal(0, Int(PlayerPrefsConfig.PREFS_KEY_ITEM + id));

@@ -58,6 +58,18 @@ namespace Units
 		}
 
 		[Fact]
+		public void AnOkActionSetNotInteractable_IsNotRunByTheOkEvent()
+		{
+			Boot();
+			CanvasPopupEntity popup = PopupFactory.MakePopupWindow();
+			int runs = 0;
+			popup.CreatePopupButton(CanvasPopupEntity.PopupButton.ButtonType.OK, "OK", () => runs++);
+			popup.SetOkAction(() => runs++, false);
+			popup.ClickOkEvent();
+			Assert.Equal((0, false), (runs, popup.IsOkButton()));
+		}
+
+		[Fact]
 		public void APopupShownDuringAScreenLoad_ClosesAtOnce()
 		{
 			Boot();

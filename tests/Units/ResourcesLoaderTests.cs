@@ -43,6 +43,12 @@ namespace Units
 			Assert.Same(sprite.texture, ResourcesLoader.Load2DSprite(dir, "icon").texture);
 			Assert.Equal(count + 1, ResourcesLoader.GetCount());
 
+			// a texture destroyed elsewhere is loaded again
+			Image(res, "icon.bytes");
+			UnityEngine.Object.DestroyImmediate(sprite.texture, false);
+			Assert.True(ResourcesLoader.Load2DSprite(dir, "icon").texture != null);
+			Assert.Equal(count + 1, ResourcesLoader.GetCount());
+
 			// a .png name is loaded as a texture
 			Image(res, "pic.png");
 			Assert.Equal(4, ResourcesLoader.Load2DSprite(dir, "pic.png").texture.width);

@@ -89,10 +89,11 @@ namespace Units
 			Init(MaskResources());
 			GameObject list = Evolve.Util.GameObjectFactory.CreateGameObject("Prefabs/UnitTest/List", null);
 			RectAlphaMaskFade fade = list.GetComponent<RectAlphaMaskFade>();
-			EngineHost.Step();
 			GameObject content = list.transform.Find("Content").gameObject;
 
+			fade.Init(); // set up before the first frame: Start keeps the materials
 			fade.SetMaterial(content);
+			EngineHost.Step();
 			Assert.Same(fade.GetImageMaterial(), content.transform.Find("Row").GetComponent<Image>().material);
 			Assert.Same(fade.GetFontMaterial(), content.transform.Find("Row/Label").GetComponent<Text>().material);
 
@@ -156,9 +157,14 @@ namespace Units
 			Assert.Equal((new Rect(0, 0, 200, 100), ResourcesConfig.SNS_PICTURE_NAME), (result.sprite.rect, result.sprite.name));
 			Assert.Same(result.sprite, result.sprite);
 
+			result = null; // a centre left of the middle
+			capture.CaptureCenter(-10, 0, 100, 100);
+			EngineHost.Run(0.2f);
+			Assert.Equal((100, 100), (result.width, result.height));
+
 			result = null;
 			capture.Capture(0, 300, 800, 100);
-			capture.CaptureCenter(-10, 0, 100, 100);
+			capture.CaptureCenter(-400, 0, 100, 100);
 			EngineHost.Run(0.2f);
 			Assert.Null(result);
 		}

@@ -356,8 +356,7 @@ namespace Evolve.UI
 		}
 
 		/// <summary>
-		/// Lets callers create the materials before Unity calls Start. Calling both builds the
-		/// materials twice, and the second pair replaces the first.
+		/// Lets callers create the materials before Unity calls Start, which then keeps them.
 		/// </summary>
 		public void Init()
 		{
@@ -366,8 +365,10 @@ namespace Evolve.UI
 
 		void Start () 
 		{
-			ImageMaterial = new Material( Resources.Load<Material>("Material/AlphaMaskFade") );
-			FontMaterial = new Material( Resources.Load<Material>("Material/AlphaMaskFadeFont") );
+			if (ImageMaterial == null) {
+				ImageMaterial = new Material( Resources.Load<Material>("Material/AlphaMaskFade") );
+				FontMaterial = new Material( Resources.Load<Material>("Material/AlphaMaskFadeFont") );
+			}
 
 			ImageMaterial.SetTexture("_MaskTex" ,MaskTexture);
 			FontMaterial.SetTexture("_MaskTex" ,MaskTexture);

@@ -147,6 +147,7 @@ namespace Evolve.Util {
 			GameObject prefab = assetBundle.LoadAsset<GameObject>(fileName);
 			if (prefab == null) {
 				Debug.Log ("null");
+				assetBundle.Unload(false);
 				return null;
 			}
 
@@ -155,10 +156,12 @@ namespace Evolve.Util {
 			if (obj == null)
 			{
 				Debug.Log ("null");
+				assetBundle.Unload(false);
 				return null;
 			}
             //生成したインスタンスを親に代入
-			SetParent(obj, parentObj);
+			if (parentObj != null)
+				SetParent(obj, parentObj);
             // 座標調整 
 			obj.transform.localPosition = new Vector3(0f, 0f, 0f);
 			// Bundle models come in at scale 100 under the parent.

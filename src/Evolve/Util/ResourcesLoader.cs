@@ -845,10 +845,9 @@ namespace Evolve.Util
 					return null;
 				}
 
-				// The bundle is never unloaded here. Loading the same bundle file again while it
-				// is still loaded can fail, so a second model from the same bundle may return null
-				// and be marked as not found.
 				model = aBundle.LoadAsset<GameObject>( fileName );
+				// Unloaded as in the other loaders, so a later load of the same bundle file works.
+				aBundle.Unload(false);
 
 				if ( model == null )
 				{
@@ -901,8 +900,8 @@ namespace Evolve.Util
 			//キャッシュパスを生成
 			path = GetCachePath( path, type );
 			
-			//キャッシュする
-			cacheDataDic.Add( path, cacheData );
+			//キャッシュする（破棄されたものの跡は置き換える）
+			cacheDataDic[path] = cacheData;
 
 			//使用メモリ量を調査
 			float usingMemory = ((float)UnityEngine.Profiling.Profiler.GetTotalAllocatedMemory() / 1024f / 1024f);
@@ -964,7 +963,7 @@ namespace Evolve.Util
 			path = GetCachePath( path, type );
 			// A destroyed Unity object compares equal to null, so an entry whose asset was
 			// destroyed counts as a miss.
-			if ( cacheDataDic.ContainsKey( path ) == false || cacheDataDic[path].obj == null )
+			if ( cacheDataDic.ContainsKey( path ) == false || cacheDataDic[path].obj as UnityEngine.Object == null )
 			{
 				return false;
 			}

@@ -69,9 +69,8 @@ namespace Evolve.Util
 			int left = x - width/2 + 360;
 			int top = y + height/2 + 640;
 
-			// The check runs after the conversion and rejects negative centres, so only the
-			// upper-right quadrant can be captured this way.
-			if ( x < 0 || y < 0 )
+			// A centre left of or below the screen is refused.
+			if ( x < -360 || y < -640 )
 			{
 				Debug.LogError("size error. x = " + x + "y = " + y);
 				return;
