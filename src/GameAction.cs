@@ -22,7 +22,7 @@ public class GameAction : EV_Action
 	private const int BACK_GROUND = 1;
 	//4けたのゼロ
 	private const string ZERO_4 = "0000";
-	private static readonly char[] FOUR_DIGITS_ZERO_ARR = { '0' };
+	private static readonly char[] ZERO_CHARS = { '0' };
 
 	[SerializeField]
 	Button searchButton;
@@ -143,14 +143,14 @@ public class GameAction : EV_Action
 		this.CreateTutorialPopup();
 
 		// データ取得
-		this.mapId = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_MAP_ID, 1);
+		this.mapId = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_MAP_ID, GameConstants.DEFAULT_MAP_ID);
 		this.osakaStayDays = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_USE_OSAKA_TICKET, 0);
 		this.tokyoStayDays = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_USE_TOKYO_TICKET, 0);
 
 		// 背景を変える
 		this.ChangeBackGround(this.mapId);
-		// 112 is the same map ID that CheckBattleData assigns when stay days remain.
-		if (this.mapId == 112)
+		// The same Osaka map ID that CheckBattleData assigns when stay days remain.
+		if (this.mapId == GameConstants.OSAKA_MAP_ID)
 		{
 			this.SetWhitePanel();
 		}
@@ -159,7 +159,7 @@ public class GameAction : EV_Action
 		GenieeManager.Instance.ShowInterstitialAd();
 
 		//初期アイテム「家出」
-		PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_ITEM + 401, 1);
+		PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_ITEM + GameConstants.DEFAULT_CLOTHES_ID, 1);
 
 		//着てる服を呼び出す
 		this.CreateCharaModel();
@@ -241,19 +241,19 @@ public class GameAction : EV_Action
 	private void CreateCharaModel()
 	{
 		//charaClothe
-		int charaClothesId = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_CLOTHES_ID, 401);
+		int charaClothesId = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_CLOTHES_ID, GameConstants.DEFAULT_CLOTHES_ID);
 		modelPrefab = Resources.Load<GameObject>(ResourcesConfig.CHARA_PATH + charaClothesId.ToString());
 		modelObj = GameObjectFactory.CreateModelGameObject(modelPrefab, canvas);
 		modelObj.name = "model";
 
-		int akaneItem = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + 501, 0);
-		int aoiItem = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + 601, 0);
+		int akaneItem = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + GameConstants.DEFAULT_AKANE_CLOTHES_ID, 0);
+		int aoiItem = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + GameConstants.DEFAULT_AOI_CLOTHES_ID, 0);
 
 		if (akaneItem == 1)
 		{
 			//サブキャラ茜
 			subchara1Obj = CreateSubChara(
-				PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_AKANE_CLOTHES_ID, 501));
+				PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_AKANE_CLOTHES_ID, GameConstants.DEFAULT_AKANE_CLOTHES_ID));
 			subchara1Obj.transform.localPosition = new Vector3(250f, -404f, -605f);
 		}
 		else
@@ -264,7 +264,7 @@ public class GameAction : EV_Action
 			telAkaneButton.onClick.RemoveAllListeners();
 			telAkaneButton.onClick.AddListener(() => {
 				SoundManager.Instance.PlaySE("Se/button_push");
-				this.itemBuy(501);
+				this.itemBuy(GameConstants.DEFAULT_AKANE_CLOTHES_ID);
 			});
 		}
 
@@ -272,7 +272,7 @@ public class GameAction : EV_Action
 		{
 			//サブキャラ葵
 			subchara2Obj = CreateSubChara(
-				PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_AOI_CLOTHES_ID, 601));
+				PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_AOI_CLOTHES_ID, GameConstants.DEFAULT_AOI_CLOTHES_ID));
 			subchara2Obj.transform.localPosition = new Vector3(-250f, -404f, -605f);
 		}
 		else
@@ -283,7 +283,7 @@ public class GameAction : EV_Action
 			telAoiButton.onClick.RemoveAllListeners();
 			telAoiButton.onClick.AddListener(() => {
 				SoundManager.Instance.PlaySE("Se/button_push");
-				this.itemBuy(601);
+				this.itemBuy(GameConstants.DEFAULT_AOI_CLOTHES_ID);
 			});
 		}
 
@@ -323,10 +323,10 @@ public class GameAction : EV_Action
 		string lastSkillDate = PlayerPrefsUtil.LoadString(PlayerPrefsConfig.PREFS_KEY_SKILL_LAST_DATE);
 		if (lastSkillDate != string.Empty)
 		{
-			string todayTimes = now.ToString("yyyyMMdd");
-			string lastTimes = DateTime.Parse(lastSkillDate).ToString("yyyyMMdd");
+			string today = now.ToString("yyyyMMdd");
+			string lastSkillDay = DateTime.Parse(lastSkillDate).ToString("yyyyMMdd");
 
-			if (todayTimes != lastTimes)
+			if (today != lastSkillDay)
 			{
 				PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_SKILL_TIMES, 0);
 			}
@@ -444,7 +444,7 @@ public class GameAction : EV_Action
 			autoAttackDamage = PlayerPrefsUtil.LoadUlong(PlayerPrefsConfig.PREFS_KEY_AUTO_ATTACK_DAMAGE);
 
 			//レアの場合
-			if (enemy.type == 2)
+			if (enemy.type == GameConstants.RARE_ENEMY_TYPE)
 			{
 				DateTime limit_time = DateTime.Parse(limit_time_pref);
 				TimeSpan span = limit_time - now;
@@ -471,16 +471,16 @@ public class GameAction : EV_Action
 			// 滞在日数の残りがあるか
 			if (osakaStayDays >= 1)
 			{
-				mapId = 112;
+				mapId = GameConstants.OSAKA_MAP_ID;
 				SetWhitePanel();
 			}
 			else if (tokyoStayDays >= 1)
 			{
-				mapId = 113;
+				mapId = GameConstants.TOKYO_MAP_ID;
 			}
 			else
 			{
-				mapId = 1;
+				mapId = GameConstants.DEFAULT_MAP_ID;
 			}
 
 			// データを保存
@@ -550,12 +550,11 @@ public class GameAction : EV_Action
 			TimeSpan battle_quit_timespan = now - battle_quit_time_dt;
 			// Whole seconds since the battle was interrupted. Auto damage earned offline is
 			// seconds × the saved auto attack, and battleRestart subtracts it from hp.
-			long quit_date = battle_quit_timespan.Ticks / TimeSpan.TicksPerSecond;
-			Debug.Log("中断時間から今までの秒数：" + quit_date);
+			long quit_seconds = battle_quit_timespan.Ticks / TimeSpan.TicksPerSecond;
+			Debug.Log("中断時間から今までの秒数：" + quit_seconds);
 
-			//攻撃力×quit_date = 中断時間から今までの間の攻撃力
-			ulong get_money = (ulong)quit_date * autoAttackDamage;
-			getMoney = get_money;
+			//攻撃力×quit_seconds = 中断時間から今までの間の攻撃力
+			getMoney = (ulong)quit_seconds * autoAttackDamage;
 
 			isBattle = true;
 		}
@@ -625,11 +624,11 @@ public class GameAction : EV_Action
 			PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_QUIT_DATE, now.ToString());
 			// Seconds auto attack needs to empty the remaining HP, used as the estimated end time
 			// for the resume logic and the local push. A zero autoAttack value would throw here.
-			ulong hp_left = (ulong)hp / (ulong)attackData["autoAttack"];
-			DateTime estimate_end_date = now.AddSeconds((double)hp_left);
+			ulong defeat_seconds = (ulong)hp / (ulong)attackData["autoAttack"];
+			DateTime estimate_end_date = now.AddSeconds(defeat_seconds);
 			Debug.Log("バトル中断時間：" + now);
 			Debug.Log("敵のこりHP：" + hp);
-			Debug.Log("自動攻撃で撃破できる残り秒数：" + hp_left);
+			Debug.Log("自動攻撃で撃破できる残り秒数：" + defeat_seconds);
 			Debug.Log("自動攻撃で撃破できる時間：" + estimate_end_date);
 			//自動攻撃値
 			PlayerPrefsUtil.SaveUlong(PlayerPrefsConfig.PREFS_KEY_AUTO_ATTACK_DAMAGE, (ulong)attackData["autoAttack"]);
@@ -745,7 +744,7 @@ public class GameAction : EV_Action
 			int skillTimes = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_SKILL_TIMES, 0);
 			Debug.Log("スキル使用回数：" + skillTimes);
 			// 3以上押せないように
-			if (skillTimes > 3)
+			if (skillTimes > GameConstants.SKILL_LIMIT_TIMES)
 			{
 				PopupFactory.CreateSimpleYesNoPopup("スキル使用回数オーバー", "動画を見るとスキル制限回数をリセットすることができる。", "動画をみる",
 					delegate()
@@ -769,7 +768,7 @@ public class GameAction : EV_Action
 
 				// The third use disables the button right away. battle() applies the same limit of
 				// 3 when a battle starts.
-				if (skillTimes == 3)
+				if (skillTimes == GameConstants.SKILL_LIMIT_TIMES)
 				{
 					footer.SkillButtonNotActive();
 				}
@@ -809,7 +808,7 @@ public class GameAction : EV_Action
 		if (!PlayerPrefs.HasKey(PlayerPrefsConfig.PREFS_KEY_FIRST_MAIN_SCENE))
 		{
 			//チュートリアルポップアップ
-			GameObject pPopup = GameObjectFactory.CreateGameObject(ResourcesConfig.PREFAB_PATH + "Common/Prologue-Popup", null);
+			GameObjectFactory.CreateGameObject(ResourcesConfig.PREFAB_PATH + "Common/Prologue-Popup", null);
 		}
 	}
 
@@ -854,22 +853,22 @@ public class GameAction : EV_Action
 	private void waitTimeUpdate(TimeSpan waitTime)
 	{
 		//ゲージ作成
-		long waitTimes = waitTime.Ticks;
+		long waitTicks = waitTime.Ticks;
 		//15分（待機時間）
 		long maxWaitTime = TimeSpan.FromMinutes(15).Ticks;
 
 		// Elapsed part of the 15-minute wait in ticks. 15 minutes is 9,000,000,000 ticks (10
 		// digits), so the bar is the ratio of the leading three digits of each value, padded to 10
 		// digits. Example: 7.5 minutes elapsed is 4,500,000,000, giving "450" / "900" = 0.5.
-		long nowTimes = maxWaitTime - waitTimes;
+		long elapsedTicks = maxWaitTime - waitTicks;
 
-		var targetData = nowTimes.ToString();
+		var targetData = elapsedTicks.ToString();
 		// Values under 10 digits are left-padded to 10 so their first three digits keep the same
 		// scale as the maximum. Without it, 900,000,000 (1.5 minutes) would read as "900" and fill
 		// the bar.
 		if (targetData.Length <= 9)
 		{
-			targetData = nowTimes.ToString().PadLeft(10, '0');
+			targetData = elapsedTicks.ToString().PadLeft(10, '0');
 			targetData = targetData.Substring(0, 3);
 		}
 		else
@@ -882,9 +881,9 @@ public class GameAction : EV_Action
 		double target = double.Parse(targetData);
 		double max = double.Parse(MaxTargetData);
 
-		var affordData = System.Math.Round(target / max, 3);
+		var fillRate = System.Math.Round(target / max, 3);
 
-		nextBar.GetComponent<Image>().fillAmount = (float)affordData;
+		nextBar.GetComponent<Image>().fillAmount = (float)fillRate;
 
 		// Takes the characters after "hh:" in the TimeSpan string, giving "mm:ss" for waits under
 		// one day.
@@ -937,7 +936,7 @@ public class GameAction : EV_Action
 		PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_START_DATE, now.ToString());
 
 		//レア限定のタイムリミット設定
-		if((enemy.type == 2) && this.limit_time_pref == null)
+		if((enemy.type == GameConstants.RARE_ENEMY_TYPE) && this.limit_time_pref == null)
 		{
 			DateTime limit_time = now.AddMinutes(enemy.limit_time);
 			PlayerPrefsUtil.SaveString(PlayerPrefsConfig.PREFS_KEY_BATTLE_LIMIT_DATE, limit_time.ToString());
@@ -963,9 +962,9 @@ public class GameAction : EV_Action
 		//レベルを取得、なければ１
 		this.enemyLevel = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_LEVEL_OF_ENEMY + id, 1);
 		// レベル100で固定
-		if (this.enemyLevel >= 100)
+		if (this.enemyLevel >= GameConstants.MAX_LEVEL)
 		{
-			this.enemyLevel = 100;
+			this.enemyLevel = GameConstants.MAX_LEVEL;
 		}
 
 		// 最大と最小から乗算級数で算出
@@ -973,7 +972,7 @@ public class GameAction : EV_Action
 		// hpMaxとHPの差
 		long hpDistance = enemy.maxhp - enemy.minhp;
 		// hpMaxとHPの差　×　レベルの差
-		long sa = ((hpDistance * (enemyLevel - 1)) / 100l);
+		long sa = ((hpDistance * (enemyLevel - 1)) / 100);
 		// 相手の最小HP + sa
 		enemyHp = enemy.minhp + sa;
 
@@ -989,7 +988,7 @@ public class GameAction : EV_Action
 		MyCharaRunning();
 		enemyGroup.encountSpine(enemy.id, enemyLevel);
 		yield return new WaitForSeconds(2);
-		enemyGroup.enemyFadeIn(enemy.id, enemy.type, enemy.name, enemy.limit_time, 1);
+		enemyGroup.enemyFadeIn(enemy.id, enemy.type, enemy.name, enemy.limit_time, GameConstants.NORMAL_FADEIN_FLG);
 		yield return new WaitForSeconds(1.5f);
 		animator.SetTrigger("fighting");
 		if (subchara1Obj)
@@ -1031,7 +1030,7 @@ public class GameAction : EV_Action
 		modelObj.transform.Rotate(new Vector3(0, 180, 0));
 		animator.SetTrigger("notfinished");
 		//茜を呼ぶ
-		if (id == 501)
+		if (id == GameConstants.DEFAULT_AKANE_CLOTHES_ID)
 		{
 			//すでに葵が戦闘してたら葵変身解除
 			if (subchara2Obj)
@@ -1051,7 +1050,7 @@ public class GameAction : EV_Action
 		}
 
 		//葵を呼ぶ
-		if (id == 601)
+		if (id == GameConstants.DEFAULT_AOI_CLOTHES_ID)
 		{
 			//すでに茜が戦闘してたら茜変身解除
 			if (subchara1Obj)
@@ -1106,7 +1105,7 @@ public class GameAction : EV_Action
 		footer.SetSkillButton();
 		int times = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_SKILL_TIMES, 0);
 		Debug.Log("スキル使用回数　　戦闘開始" + times);
-		if (times >= 3)
+		if (times >= GameConstants.SKILL_LIMIT_TIMES)
 		{
 			footer.SkillButtonNotActive();
 		}
@@ -1144,7 +1143,7 @@ public class GameAction : EV_Action
 	/// <summary>
 	/// 攻撃処理
 	/// </summary>
-	private void attack(int AttackKindFlg)
+	private void attack(int attackKind)
 	{
 		//hpがなくなったら攻撃停止
 		if (this.hp <= 0)
@@ -1167,50 +1166,50 @@ public class GameAction : EV_Action
 		else
 		{
 			//アイテムで増えたダメージ計算(手動攻撃)
-			if (AttackKindFlg == ATTACK_KIND_ONTAP)
+			if (attackKind == ATTACK_KIND_ONTAP)
 			{
 				damage = (ulong)attackData["tapAttack"];
 				//タップ攻撃数値のゆらぎ95〜115、小数第一位切り捨て
-				int apDanamAttack = UnityEngine.Random.Range(95, 115);
+				int tapDamagePercent = UnityEngine.Random.Range(95, 115);
 				// Scales tap damage by a random 95 to 114 percent (the int Range upper bound is
 				// exclusive), then truncates. Example: 1000 × 107 / 100 = 1070.
-				damage = (ulong)((long)damage * apDanamAttack) / 100;
+				damage = (ulong)((long)damage * tapDamagePercent) / 100;
 				//レアは2倍
-				if (enemy.type == 2)
+				if (enemy.type == GameConstants.RARE_ENEMY_TYPE)
 				{
 					damage = damage * 2;
 				}
 
-				this.TapCharaMotion(damage, AttackKindFlg);
+				this.TapCharaMotion(damage, attackKind);
 			}
 			//アイテムで増えたダメージ計算(自動攻撃)
-			else if (AttackKindFlg == ATTACK_KIND_AUTO)
+			else if (attackKind == ATTACK_KIND_AUTO)
 			{
 				//自動攻撃力
 				this.autoAttackDamage = (ulong)attackData["autoAttack"];
 
 				damage = this.autoAttackDamage;
 				//レアは2倍
-				if (enemy.type == 2)
+				if (enemy.type == GameConstants.RARE_ENEMY_TYPE)
 				{
 					damage = damage * 2;
 				}
 
-				this.charaMotion(this.damage, AttackKindFlg);
+				this.charaMotion(this.damage, attackKind);
 			}
 			//スキル
-			else if (AttackKindFlg == ATTACK_KIND_SKILL)
+			else if (attackKind == ATTACK_KIND_SKILL)
 			{
-				double skillTargetData = attackData["skillAttack"];
+				double skillPercent = attackData["skillAttack"];
 
 				// The skill deals a percentage of the enemy's maximum HP, not the remaining HP.
 				// Example: max 200000 with skillAttack 5 gives 10000, doubled to 20000 for type 2.
-				double skilluse = this.enemyHp * 1 * skillTargetData / 100;
-				Debug.Log("スキルダメージ" + skilluse);
+				double skillDamage = this.enemyHp * skillPercent / 100;
+				Debug.Log("スキルダメージ" + skillDamage);
 
-				this.damage = (ulong)skilluse;
+				this.damage = (ulong)skillDamage;
 				//レアは2倍
-				if (enemy.type == 2)
+				if (enemy.type == GameConstants.RARE_ENEMY_TYPE)
 				{
 					damage = damage * 2;
 				}
@@ -1451,19 +1450,19 @@ public class GameAction : EV_Action
 		string damageText;
 		if (chou != ZERO_4)
 		{
-			damageText = chou.TrimStart(FOUR_DIGITS_ZERO_ARR);
+			damageText = chou.TrimStart(ZERO_CHARS);
 			damageText = damageText + "\n";
 			bakudanObj = GameObjectFactory.CreateGameObject(chouDamagePrefab, this.enemyGroupObj);
 		}
 		else if (oku != ZERO_4)
 		{
-			damageText = oku.TrimStart(FOUR_DIGITS_ZERO_ARR);
+			damageText = oku.TrimStart(ZERO_CHARS);
 			damageText = damageText + "\n";
 			bakudanObj = GameObjectFactory.CreateGameObject(okuDamagePrefab, this.enemyGroupObj);
 		}
 		else
 		{
-			damageText = man.TrimStart(FOUR_DIGITS_ZERO_ARR);
+			damageText = man.TrimStart(ZERO_CHARS);
 			damageText = damageText + "\n";
 			// An all-zero man group trims to an empty string, so zero damage is shown as "0".
 			if (man == ZERO_4)
@@ -1525,12 +1524,12 @@ public class GameAction : EV_Action
 
 		if (chou != ZERO_4)
 		{
-			chouDamageObj.GetComponent<Text>().text = chou.TrimStart(FOUR_DIGITS_ZERO_ARR) + "\n";
+			chouDamageObj.GetComponent<Text>().text = chou.TrimStart(ZERO_CHARS) + "\n";
 			chouObj.SetActive(true);
 		}
 		if (oku != ZERO_4)
 		{
-			string stringDamage = oku.TrimStart(FOUR_DIGITS_ZERO_ARR);
+			string stringDamage = oku.TrimStart(ZERO_CHARS);
 			// A group such as "0000" is excluded by the check above, so the empty-string branch
 			// only matters if the trim behaves otherwise. It keeps an empty label from being
 			// shown.
@@ -1543,7 +1542,7 @@ public class GameAction : EV_Action
 		}
 		if (man != ZERO_4)
 		{
-			string stringDamage = man.TrimStart(FOUR_DIGITS_ZERO_ARR);
+			string stringDamage = man.TrimStart(ZERO_CHARS);
 			if (stringDamage == string.Empty)
 			{
 				stringDamage = "0";
@@ -1561,9 +1560,9 @@ public class GameAction : EV_Action
 		ulong save = PlayerPrefsUtil.LoadUlong(PlayerPrefsConfig.PREFS_KEY_MONEY);
 		save = getMoney + save;
 		//12けた以上の場合12けたにする
-		if(save >= 999999999999)
+		if(save >= GameConstants.MAX_MONEY)
 		{
-			save = 999999999999;
+			save = GameConstants.MAX_MONEY;
 		}
 		PlayerPrefsUtil.SaveUlong(PlayerPrefsConfig.PREFS_KEY_MONEY, save);
 		Debug.Log("セーブしたマネー" + save);
@@ -1589,13 +1588,13 @@ public class GameAction : EV_Action
 		PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_PLAY_TIMES, playTimes + 1);
 
 		// 滞在日数の消化
-		if (mapId == 112)
+		if (mapId == GameConstants.OSAKA_MAP_ID)
 		{
 			// Uses one stay day per defeat. The count was loaded in Start, so it is one less than
 			// the saved value.
 			PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_USE_OSAKA_TICKET, this.osakaStayDays - 1);
 		}
-		else if(mapId == 113)
+		else if(mapId == GameConstants.TOKYO_MAP_ID)
 		{
 			PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_USE_TOKYO_TICKET, this.tokyoStayDays - 1);
 		}
@@ -1614,7 +1613,7 @@ public class GameAction : EV_Action
 		int daysAndHours = daysToHours + brokenTimes.Hours;
 		string minutes = brokenTimes.Minutes.ToString();
 		string seconds = brokenTimes.Seconds.ToString();
-		string broken = daysAndHours.ToString() + "時間" + minutes + "分" + seconds + "秒";
+		string brokenTimeText = daysAndHours.ToString() + "時間" + minutes + "分" + seconds + "秒";
 		deletePrefsData();
 
 		//敵消滅
@@ -1647,11 +1646,11 @@ public class GameAction : EV_Action
 		yield return new WaitForSeconds(3);
 
 		//撃破ポップアップ
-		PopupFactory.CreateResultPopup(enemy, broken, enemyHp, this.enemyLevel, delegate()
+		PopupFactory.CreateResultPopup(enemy, brokenTimeText, enemyHp, this.enemyLevel, delegate()
 		{
 			// Triggers the capture whose finishCapture handler (set in SetEvent) shares the image
 			// and then opens the drop popup.
-			screenCapture.Capture(0, 1280, 720, 1169);
+			screenCapture.Capture(0, GameConstants.GAME_HEIGHT, GameConstants.GAME_WIDTH, 1169);
 			// Credits the enemy's full HP again on top of the amount saved at defeat.
 			this.saveData((ulong)enemyHp);
 		}, delegate()
@@ -1680,9 +1679,9 @@ public class GameAction : EV_Action
 		MItem mItem = DataManager.Instance.GetMItemById(id);
 		//撃破ポップアップにドロップアイテム名と説明文
 		string target_item = PlayerPrefsConfig.PREFS_KEY_ITEM + mItem.id.ToString();
-		int itemMoney = PlayerPrefsUtil.LoadInt(target_item, 0);
+		int haveItem = PlayerPrefsUtil.LoadInt(target_item, 0);
 
-		if (itemMoney == 0)
+		if (haveItem == 0)
 		{
 			PlayerPrefsUtil.SaveInt(target_item, 1);
 		}
@@ -1729,7 +1728,7 @@ public class GameAction : EV_Action
 			subCharaAnimater_2.SetTrigger("through");
 		}
 
-		CanvasPopupEntity entity = PopupFactory.CreateSimplePopup("スルー成功！", "次の金持ちを探しに行こう♪", delegate()
+		PopupFactory.CreateSimplePopup("スルー成功！", "次の金持ちを探しに行こう♪", delegate()
 		{
 			//次のキャラにする
 			modelObj.transform.Rotate(new Vector3(0, 180, 0));
@@ -1776,12 +1775,12 @@ public class GameAction : EV_Action
 	/// <summary>
 	/// タイムアップ処理
 	/// </summary>
-	/// <param name="BackGroundTimeUp"> アプリ外から時間経過で処理する時BACK_GROUND </param>
-	public IEnumerator timeUp(int BackGroundTimeUp)
+	/// <param name="timeUpPlace"> アプリ外から時間経過で処理する時BACK_GROUND </param>
+	public IEnumerator timeUp(int timeUpPlace)
 	{
 		isAttacking = false;
 		//切れたときに敵消失演出
-		if (BackGroundTimeUp == FORE_GROUND)
+		if (timeUpPlace == FORE_GROUND)
 		{
 			this.AttackButtonObj.SetActive(false);
 			this.footer.SetSkillButton();
@@ -1808,7 +1807,7 @@ public class GameAction : EV_Action
 		this.deletePrefsData();
 
 		//飛ばしている時は画面遷移後にポップアップ表示を行う
-		if (BackGroundTimeUp == BACK_GROUND)
+		if (timeUpPlace == BACK_GROUND)
 		{
 			while (SceneManager.Instance.isSceneLoad == true)
 			{
@@ -1838,7 +1837,7 @@ public class GameAction : EV_Action
 			subCharaAnimater_2.SetTrigger("notfinished");
 			subchara2Obj.transform.Rotate(new Vector3(0, 180, 0));
 		}
-		enemyGroup.enemyFadeIn(enemy.id, enemy.type, enemy.name, enemy.limit_time, 2, limit_time_pref);
+		enemyGroup.enemyFadeIn(enemy.id, enemy.type, enemy.name, enemy.limit_time, GameConstants.RESTART_FADEIN_FLG, limit_time_pref);
 
 		//セーブされているダメージを最大HPからマイナスする
 		hp = hp - (long)getMoney;
