@@ -32,7 +32,7 @@ public class CollectionGroup : MonoBehaviour
 
     public void CreateItem()
     {
-        List<MItem> m_list = DataManager.Instance.GetMItemByType(4);
+        List<MItem> m_list = DataManager.Instance.GetMItemByType(GameConstants.COLLECTION_ITEM_TYPE);
 
         int compCount = 0;
 
@@ -62,13 +62,13 @@ public class CollectionGroup : MonoBehaviour
             };
         }
 
-        updateCompRate(compCount, 12);
+        updateCompRate(compCount, GameConstants.MAX_COLLECTION);
     }
 
     //コレクションにタブを切り替える
     public void ChangeTabToCollection()
     {
-        List<MItem> list = DataManager.Instance.GetMItemByType(4);
+        List<MItem> list = DataManager.Instance.GetMItemByType(GameConstants.COLLECTION_ITEM_TYPE);
 
         int count = 0;
         foreach(MItem item in list)
@@ -86,7 +86,7 @@ public class CollectionGroup : MonoBehaviour
         enemyGroupObj.SetActive(false);
         collectionGroupObj.SetActive(true);
 
-        updateCompRate(count, 12);
+        updateCompRate(count, GameConstants.MAX_COLLECTION);
     }
 
     //敵図鑑を生成
@@ -125,7 +125,7 @@ public class CollectionGroup : MonoBehaviour
             }
         }
 
-        updateCompRate(compCount, 18);
+        updateCompRate(compCount, GameConstants.MAX_ENEMY_ICON);
     }
 
     //達成率を更新する

@@ -201,10 +201,10 @@ public class Enemy : MonoBehaviour {
 		enemyObject = GameObjectFactory.CreateGameObject(enemyPrefabs, enemyGroup);
 		isMoving = true;
 		StartCoroutine(ChangeFlg(flg));
-		if(flg == 1) {
+		if(flg == GameConstants.NORMAL_FADEIN_FLG) {
 			iTween.ScaleFrom(enemyObject,iTween.Hash("x", 0, "y", 0, "z", 0, "time", 3));
 		}
-		if(type == 2) {
+		if(type == GameConstants.RARE_ENEMY_TYPE) {
 			//key=PREFS_KEY_BATTLE_LIMIT_DATE
 			//value="2016年8月13日 10:37:48"
 			//日時をdatetime形式にパースする
@@ -221,7 +221,7 @@ public class Enemy : MonoBehaviour {
 			doubleTextObj.SetActive(true);
 			timeupFlg = false;
 		}
-		if(flg == 2) {
+		if(flg == GameConstants.RESTART_FADEIN_FLG) {
 			iTween.ScaleFrom(enemyObject, iTween.Hash("x", 0,"y", 0,"z", 0,"time", 0));
 		}
 
@@ -243,10 +243,10 @@ public class Enemy : MonoBehaviour {
 	/// isMoving stays true while the entry animation plays, so EnemyShack does nothing until then.
 	/// </summary>
 	public IEnumerator ChangeFlg(int flg){
-		if(flg == 1) {
+		if(flg == GameConstants.NORMAL_FADEIN_FLG) {
 			yield return new WaitForSeconds(3);
 		}
-		if(flg == 2) {
+		if(flg == GameConstants.RESTART_FADEIN_FLG) {
 			yield return new WaitForSeconds(0.5f);
 		}
 		isMoving = false;
@@ -260,7 +260,7 @@ public class Enemy : MonoBehaviour {
 	}
 
 	public void enemyFadeOut(int id){
-		StartCoroutine(enemyFadeOut_motion(id, 1));	
+		StartCoroutine(enemyFadeOut_motion(id, GameConstants.FADEOUT_FLG));	
 	}
 
 	public void DestroyBalloonImage() {
@@ -276,7 +276,7 @@ public class Enemy : MonoBehaviour {
 	}
 
 	public void enemyThrough(int id){
-		StartCoroutine(enemyFadeOut_motion(id, 2));	
+		StartCoroutine(enemyFadeOut_motion(id, GameConstants.THROUGH_FLG));	
 	}
 
 	/// <summary>
@@ -284,11 +284,11 @@ public class Enemy : MonoBehaviour {
 	/// enemy and destroys it after 2 seconds without a balloon.
 	/// </summary>
 	public IEnumerator enemyFadeOut_motion(int id, int flg){
-		if(flg == 1) {
+		if(flg == GameConstants.FADEOUT_FLG) {
 			StartCoroutine(ShowEnemyBalloon(id, "_4"));
 		}
 
-		if(flg == 2) {
+		if(flg == GameConstants.THROUGH_FLG) {
 			iTween.ScaleTo(enemyObject,iTween.Hash("x", 0, "y", 0, "z", 0, "time", 3));
 			if (enemyBalloonObj) {
 				Destroy (enemyBalloonObj);
@@ -306,8 +306,8 @@ public class Enemy : MonoBehaviour {
 	public void SetEnemyLevel(int level) {
 		levelGroup.SetActive(true);
 		// Levels at 100 or above are shown as 100.
-		if(level >= 100) {
-			levelText.text = 100.ToString();
+		if(level >= GameConstants.MAX_LEVEL) {
+			levelText.text = GameConstants.MAX_LEVEL.ToString();
 		} else {
 			levelText.text = level.ToString();
 		}
@@ -342,7 +342,7 @@ public class Enemy : MonoBehaviour {
 		GameObject levelObj = GameObjectFactory.CreateGameObject(levelPrefab, canvas, 10000);
 		GameObject text = levelObj.transform.FindChild("Text").gameObject;
 		// Levels at 100 or above show as "MAX" here, while SetEnemyLevel shows 100.
-		if(enemyLevel >= 100) {
+		if(enemyLevel >= GameConstants.MAX_LEVEL) {
 			text.GetComponent<Text>().text = "MAX";
 		} else {
 			text.GetComponent<Text>().text = enemyLevel.ToString();

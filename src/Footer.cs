@@ -242,15 +242,15 @@ public class Footer : MonoBehaviour
     /// </summary>
     public void ChangeButtonCollor(int page_num)
     {
-        if (page_num == 0)
+        if (page_num == GameConstants.CLOTHES_SCENE_NUM)
         {
             btn_kind = "clothes_on";
         }
-        else if (page_num == 1) 
+        else if (page_num == GameConstants.COLLECTION_SCENE_NUM) 
         {
             btn_kind = "collection_on";
         }
-        else if (page_num == 2)
+        else if (page_num == GameConstants.ITEM_SCENE_NUM)
         {
             btn_kind = "item_on";
         }
@@ -262,7 +262,7 @@ public class Footer : MonoBehaviour
     public void ChangeAlbumButtonsCollor(int kind)
     {
         //エネミーのときは図鑑ボタンを押して帰ってきた時の対策で"collection_on"に変更 
-        if (kind == 1)  
+        if (kind == GameConstants.COLLECTION_TAB_NUM)  
         {
             btn_kind = "enemy_off";
             Sprite spriteEnemy = Resources.Load<Sprite>(ResourcesConfig.ITEM_TAB_IMAGE_PATH + btn_kind);
@@ -273,7 +273,7 @@ public class Footer : MonoBehaviour
             collectionTabButton.GetComponent<Image>().sprite = spriteAlbum;
         }
         //図鑑のときはエネミーボタンを押して帰ってきた時の対策で"enemy_on"に変更 
-        else if (kind == 2) 
+        else if (kind == GameConstants.ENEMY_TAB_NUM) 
         {
             btn_kind = "collection_off";
             Sprite spriteAlbum = Resources.Load<Sprite>(ResourcesConfig.ITEM_TAB_IMAGE_PATH + btn_kind);
@@ -293,15 +293,15 @@ public class Footer : MonoBehaviour
 
         // One tab is lit and the other two show their "off" sprites; a kind outside 0 to 2 turns
         // all three off.
-        if (kind == 0)
+        if (kind == GameConstants.HIKARI_NUM)
         {   
             hikariButtonPath = "hikari_on";
         }
-        else if (kind == 1)
+        else if (kind == GameConstants.AKANE_NUM)
         {   
             akaneButtonPath = "akane_on";
         }
-        else if (kind == 2)
+        else if (kind == GameConstants.AOI_NUM)
         {   
             aoiButtonPath = "aoi_on";
         }

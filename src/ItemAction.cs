@@ -29,7 +29,7 @@ public class ItemAction : EV_Action
         
         //　スタックをクリア
         SceneManager.Instance.ClearSceneStack();
-        footer.ChangeButtonCollor(2);
+        footer.ChangeButtonCollor(GameConstants.ITEM_SCENE_NUM);
 
         // The open tab index is read from saved data, falling back to 4 when nothing is stored.
         now_kind = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM_TAB_NUM, 4);
@@ -131,7 +131,7 @@ public class ItemAction : EV_Action
         int osakaStayTimes = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_USE_OSAKA_TICKET, 0);
 
         //大阪チケットが選ばれたら
-        if (id == 202)
+        if (id == GameConstants.OSAKA_TICKET_ID)
         {
             // The reset warning appears only when the other city's counter is at least 1;
             // otherwise the ticket is spent without asking.
@@ -144,7 +144,7 @@ public class ItemAction : EV_Action
                     PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_USE_OSAKA_TICKET, osakaStayTimes + 1);
                     PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_USE_TOKYO_TICKET, 0);
                     itemSave(type, id, -1);
-                    CheckUpdateMapName(112);
+                    CheckUpdateMapName(GameConstants.OSAKA_MAP_ID);
                 }, "いいえ", ()=>
                 {return;});
             }
@@ -152,12 +152,12 @@ public class ItemAction : EV_Action
             {
                 PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_USE_OSAKA_TICKET, osakaStayTimes + 1);
                 itemSave(type, id, -1);
-                CheckUpdateMapName(112);
+                CheckUpdateMapName(GameConstants.OSAKA_MAP_ID);
             }
         }
 
         //東京チケットが選ばれたら
-        else if (id == 203)
+        else if (id == GameConstants.TOKYO_TICKET_ID)
         {
             if (osakaStayTimes >= 1)
             {
@@ -166,7 +166,7 @@ public class ItemAction : EV_Action
                     PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_USE_TOKYO_TICKET, tokyoStayTimes + 1);
                     PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_USE_OSAKA_TICKET, 0);
                     itemSave(type, id, -1);
-                    CheckUpdateMapName(113);
+                    CheckUpdateMapName(GameConstants.TOKYO_MAP_ID);
                 }, "いいえ", ()=>
                 {return;});
             }
@@ -174,7 +174,7 @@ public class ItemAction : EV_Action
             {
                 PlayerPrefsUtil.SaveInt(PlayerPrefsConfig.PREFS_KEY_USE_TOKYO_TICKET, tokyoStayTimes + 1);
                 itemSave(type, id, -1);
-                CheckUpdateMapName(113);
+                CheckUpdateMapName(GameConstants.TOKYO_MAP_ID);
             }
         }
         
@@ -215,7 +215,7 @@ public class ItemAction : EV_Action
                         // Id 201 gives a random ticket in place of itself; every other id gives
                         // the item that was shown.
                         int itemId = id;
-                        if (id == 201)
+                        if (id == GameConstants.PRESENT_ID)
                         {
                             itemId = randamItem();
                         }
@@ -227,7 +227,7 @@ public class ItemAction : EV_Action
                             {
                                 // The item is only saved when the result popup is closed, not when
                                 // the video ends.
-                                itemSave((int)itemData.type,itemId, 1);
+                                itemSave(itemData.type,itemId, 1);
                                 RefreshItemPage();
                             });
                     }
@@ -248,11 +248,11 @@ public class ItemAction : EV_Action
         Debug.Log(rand);
         if (rand <= 50)
         {
-            return 202;
+            return GameConstants.OSAKA_TICKET_ID;
         }
         else
         {
-            return 203;
+            return GameConstants.TOKYO_TICKET_ID;
         }
     }
     
@@ -275,7 +275,7 @@ public class ItemAction : EV_Action
         string key = PlayerPrefsConfig.PREFS_KEY_ITEM + id;
         int have_item = PlayerPrefsUtil.LoadInt(key, 0);
         have_item += number;
-        if (type == 2)
+        if (type == GameConstants.SINGLE_USE_ITEM_TYPE)
         {
             if (have_item >= 100) { have_item = 99; }
         }

@@ -32,7 +32,7 @@ public class ItemGroup : MonoBehaviour {
 		List<MItem> mItem = DataManager.Instance.GetMItemByKind(kind);
 
 		foreach(MItem item in mItem){
-			if(item.id == 9999){
+			if(item.id == GameConstants.ADVERTISE_ID){
 				// If no native ad is available, the slot is skipped and nothing is shown.
 				displayAdvertise();
 				continue;

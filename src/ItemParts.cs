@@ -48,28 +48,26 @@ public class ItemParts : MonoBehaviour {
 		if(item.detail != null){
 			DetailText.text = item.detail;
 		}
-		int daysTicket = 0;
-		daysTicket = PlayerPrefsUtil.LoadInt (PlayerPrefsConfig.PREFS_KEY_USE_TOKYO_TICKET, 0);
-		int hanTicket = 0;
-		hanTicket = PlayerPrefsUtil.LoadInt (PlayerPrefsConfig.PREFS_KEY_USE_OSAKA_TICKET, 0);
+		int tokyoStayTimes = PlayerPrefsUtil.LoadInt (PlayerPrefsConfig.PREFS_KEY_USE_TOKYO_TICKET, 0);
+		int osakaStayTimes = PlayerPrefsUtil.LoadInt (PlayerPrefsConfig.PREFS_KEY_USE_OSAKA_TICKET, 0);
 
 		//ID:201動画ボタンの場合
-		if(item.id == 201){
+		if(item.id == GameConstants.PRESENT_ID){
 			buyButtonText.text = "動画を見る";
 			buyButton.onClick.AddListener(()=>{
 				showVideo(item.name, item.type, item.detail, item.price, item.id, haveItem);
 				SoundManager.Instance.PlaySE("Se/button_push");
 			});
 
-		}else if(item.id == 202){
+		}else if(item.id == GameConstants.OSAKA_TICKET_ID){
 			buyButtonObj.SetActive(false);
 			TextObj.SetActive(true);
-			daysText.text = hanTicket.ToString();
+			daysText.text = osakaStayTimes.ToString();
 
-		}else if(item.id == 203){
+		}else if(item.id == GameConstants.TOKYO_TICKET_ID){
 			buyButtonObj.SetActive(false);
 			TextObj.SetActive(true);
-			daysText.text = daysTicket.ToString();
+			daysText.text = tokyoStayTimes.ToString();
 
 		}
 
@@ -85,7 +83,7 @@ public class ItemParts : MonoBehaviour {
 	public void update_text(int type, int have_item){
 		haveItem = have_item;
 		//消費系アイテムの場合
-		if(type == 2){
+		if(type == GameConstants.SINGLE_USE_ITEM_TYPE){
 			ownedText.text = "所持数" + have_item;
 			if(have_item >= 1){
 				useButtonObj.SetActive(true);
@@ -95,7 +93,7 @@ public class ItemParts : MonoBehaviour {
 		}
 
 		//動画ボタン,所持アイテム,初期化アイテムの場合
-		if(type == 1 && have_item == 1 || type == 3 && have_item == 1 || type == 5 && have_item == 1){
+		if(type == GameConstants.NORMAL_ITEM_TYPE && have_item == 1 || type == GameConstants.MAP_ITEM_TYPE && have_item == 1 || type == GameConstants.CLOTHES_ITEM_TYPE && have_item == 1){
 			Sprite spr = Resources.Load<Sprite>(ResourcesConfig.ITEM_TAB_IMAGE_PATH + "black_gray");
 			buyButton.GetComponent<Image> ().sprite = spr;
 			buyButtonText.text = "<size=15><color=#696969>すでに所持</color></size>";
