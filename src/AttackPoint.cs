@@ -18,19 +18,19 @@ public class AttackPoint :  MonoBehaviour
 
 	public void AttackPointChara( int type )
 	{
-		List<MChara> m = DataManager.Instance.GetMCharaByCharaType (type);
-		foreach (MChara mChara in m) {
+		List<MChara> charaList = DataManager.Instance.GetMCharaByCharaType (type);
+		foreach (MChara mChara in charaList) {
 			// A level that was never saved is treated as 1, which gives min_point.
 			int level = Evolve.Util.PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_LEVEL_OF_CHARA + mChara.id, 1);
-			if (mChara.kind == 2) {
+			if (mChara.kind == GameConstants.SKILL_ATTACK_NUM) {
 				double np = (double)mChara.max_point - (double)mChara.min_point;
 				// Linear growth of 1% of the range per level above 1. For example, with min 10,
 				// max 210 and level 51, the value is 10 + 200*50/100 = 110. At level 100 the
 				// result is replaced by a fixed constant for each kind.
 				double np2 = np * (level - 1) / 100;
 				double m_np = mChara.min_point + np2;
-				if (level == 100) {
-					m_np = 15;
+				if (level == GameConstants.MAX_LEVEL) {
+					m_np = GameConstants.MAX_SKILL;
 				}
 				skillAttack += m_np;
 			} else {
@@ -38,15 +38,15 @@ public class AttackPoint :  MonoBehaviour
 				// Integer division truncates here, unlike the double path used for kind 2.
 				long ap2 = ap * (level - 1) / 100;
 				long m_ap = mChara.min_point + ap2;
-				if (mChara.kind == 0) {
-					if (level == 100) {
-						m_ap = 166667;
+				if (mChara.kind == GameConstants.AUTO_ATTACK_NUM) {
+					if (level == GameConstants.MAX_LEVEL) {
+						m_ap = GameConstants.MAX_AUTO;
 
 					}
 					autoAttack = autoAttack + m_ap;
-				} else if (mChara.kind == 1) {
-					if (level == 100) {
-						m_ap = 41667;
+				} else if (mChara.kind == GameConstants.TAP_ATTACK_NUM) {
+					if (level == GameConstants.MAX_LEVEL) {
+						m_ap = GameConstants.MAX_TAP;
 					}
 					tapAttack = tapAttack + m_ap;
 				}

@@ -62,7 +62,7 @@ public class Header : MonoBehaviour
             // Turned off until the popup closes, so one capture runs at a time.
             snsbutton.interactable = false;
             SoundManager.Instance.PlaySE("Se/button_push");
-            screenCapture.Capture(0, 1280, 720, 1169);
+            screenCapture.Capture(0, GameConstants.GAME_HEIGHT, GameConstants.GAME_WIDTH, 1169);
         });
         SetMapName();
         SetStatusText();
@@ -71,10 +71,9 @@ public class Header : MonoBehaviour
   
     public void SetMapName()
     {
-        int mapId = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_MAP_ID, 1);
+        int mapId = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_MAP_ID, GameConstants.DEFAULT_MAP_ID);
         MMap mapmaster = DataManager.Instance.GetMMapById(mapId);
-        string name = mapmaster.name;
-        mapName.text = name;
+        mapName.text = mapmaster.name;
     }
 
     public void SetStatusText()
@@ -107,26 +106,26 @@ public class Header : MonoBehaviour
     /// </summary>
     public Dictionary<string, double> AttackPointTotal()
     {
-        List<MChara> charaList = DataManager.Instance.GetMCharaByCharaType(0);
-        var aoi_release = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + 501, 0);
-        var akane_release = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + 601, 0);
-
-        if(aoi_release == 1)
-        {
-            List<MChara> charaListSupport1 = DataManager.Instance.GetMCharaByCharaType(1);
-            charaList.AddRange(charaListSupport1);
-        }
+        List<MChara> charaList = DataManager.Instance.GetMCharaByCharaType(GameConstants.HIKARI_NUM);
+        var akane_release = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + GameConstants.DEFAULT_AKANE_CLOTHES_ID, 0);
+        var aoi_release = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + GameConstants.DEFAULT_AOI_CLOTHES_ID, 0);
 
         if(akane_release == 1)
         {
-            List<MChara> charaListSupport2 = DataManager.Instance.GetMCharaByCharaType(2);
+            List<MChara> charaListSupport1 = DataManager.Instance.GetMCharaByCharaType(GameConstants.AKANE_NUM);
+            charaList.AddRange(charaListSupport1);
+        }
+
+        if(aoi_release == 1)
+        {
+            List<MChara> charaListSupport2 = DataManager.Instance.GetMCharaByCharaType(GameConstants.AOI_NUM);
             charaList.AddRange(charaListSupport2);
         }
         
         foreach (MChara charamaster in charaList)
         {
             var chara_level = PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_LEVEL_OF_CHARA + charamaster.id , 1);
-            if(charamaster.kind == 2)      //スキルはパーセンテージ分アップ
+            if(charamaster.kind == GameConstants.SKILL_ATTACK_NUM)      //スキルはパーセンテージ分アップ
             {
                 double maxDamages = charamaster.max_point - charamaster.min_point;
                 // Linear between min and max: with min 10, max 1010 and level 51, 10 + 1000 * 50 /
@@ -134,8 +133,8 @@ public class Header : MonoBehaviour
                 double calcMaxLevel = maxDamages * (chara_level - 1)/ 100;
                 double calcdamage = charamaster.min_point + calcMaxLevel;
                 // Level 100 uses a fixed value in place of the formula.
-                if (chara_level == 100) {
-                    calcdamage = 15;
+                if (chara_level == GameConstants.MAX_LEVEL) {
+                    calcdamage = GameConstants.MAX_SKILL;
                 }
                 skillAttack += calcdamage;
             }
@@ -144,17 +143,17 @@ public class Header : MonoBehaviour
                 long maxDamages = charamaster.max_point - charamaster.min_point;
                 long calcMaxLevel = maxDamages * (chara_level - 1) / 100;
                 long calcdamage = charamaster.min_point + calcMaxLevel;
-                if (charamaster.kind == 0)      //キャラのオート
+                if (charamaster.kind == GameConstants.AUTO_ATTACK_NUM)      //キャラのオート
                 {
-                    if (chara_level == 100) {
-                        calcdamage = 166667;
+                    if (chara_level == GameConstants.MAX_LEVEL) {
+                        calcdamage = GameConstants.MAX_AUTO;
                     }
                     autoAttack += calcdamage;
                 }
-                else if (charamaster.kind == 1) //キャラの手動
+                else if (charamaster.kind == GameConstants.TAP_ATTACK_NUM) //キャラの手動
                 {   
-                    if (chara_level == 100) {
-                        calcdamage = 41667;
+                    if (chara_level == GameConstants.MAX_LEVEL) {
+                        calcdamage = GameConstants.MAX_TAP;
                     }
                     tapAttack += calcdamage;
                 }
@@ -162,23 +161,21 @@ public class Header : MonoBehaviour
         }
 
         Dictionary<string, double> attackDictionary = new Dictionary<string, double>();
-        if (autoAttack >= 1000000) {
-            autoAttack = 1000000;
+        if (autoAttack >= GameConstants.TOTAL_MAX_AUTO) {
+            autoAttack = GameConstants.TOTAL_MAX_AUTO;
         }
-        if (tapAttack >= 250000) {
-            tapAttack = 250000;
+        if (tapAttack >= GameConstants.TOTAL_MAX_TAP) {
+            tapAttack = GameConstants.TOTAL_MAX_TAP;
         }
-        if (skillAttack >= 45) {
-            skillAttack = 45;
+        if (skillAttack >= GameConstants.TOTAL_MAX_SKILL) {
+            skillAttack = GameConstants.TOTAL_MAX_SKILL;
         }
         attackDictionary.Add("autoAttack" ,autoAttack);
         attackDictionary.Add("tapAttack" , tapAttack);
         attackDictionary.Add("skillAttack" , skillAttack);
 
-        string mystringa = MoneyChangeDisplay(autoAttack);
-        autoAttackText.text = mystringa + "/秒";
-        string mystringb = MoneyChangeDisplay(tapAttack);
-        tapAttackText.text = mystringb + "/タップ";
+        autoAttackText.text = MoneyChangeDisplay(autoAttack) + "/秒";
+        tapAttackText.text = MoneyChangeDisplay(tapAttack) + "/タップ";
         skillAttackText.text = skillAttack.ToString() + "％";
 
         return attackDictionary;

@@ -26,18 +26,18 @@ public class Money : MonoBehaviour {
 
 	public void UpdateMoneyText(ulong getmoney = 0){
 		// ulong addition can wrap around on overflow before the cap below is applied.
-		ulong persentMoney = haveMoney + getmoney;
+		ulong totalMoney = haveMoney + getmoney;
 		// Capped at twelve digits so the value fits three groups of four digits (chou / oku /
 		// man).
-		if(persentMoney >= 999999999999){
-			persentMoney = 999999999999;
+		if(totalMoney >= GameConstants.MAX_MONEY){
+			totalMoney = GameConstants.MAX_MONEY;
 		}
 		// Example: 123456789012 splits into "1234", "5678" and "9012"; 5 is padded to
 		// "000000000005".
-		string persentageMoney = persentMoney.ToString().PadLeft(12,'0');
-		string cho = persentageMoney.Substring(0, 4);
-		string oku = persentageMoney.Substring (4, 4);
-		string man = persentageMoney.Substring (8, 4);
+		string paddedMoney = totalMoney.ToString().PadLeft(12,'0');
+		string cho = paddedMoney.Substring(0, 4);
+		string oku = paddedMoney.Substring (4, 4);
+		string man = paddedMoney.Substring (8, 4);
 		if(cho != "0000"){
 			// cho is not "0000", so trimming leading zeros always leaves at least one digit.
 			choutext.text = cho.TrimStart(new char[] { '0' });
@@ -64,11 +64,11 @@ public class Money : MonoBehaviour {
         }
 
 		// The man group is always shown, and an all-zero group displays as "0".
-		string man_ = man.TrimStart(new char[] { '0' });
+		string manResult = man.TrimStart(new char[] { '0' });
 
-		if(man_ == string.Empty){
-			man_ = "0";
+		if(manResult == string.Empty){
+			manResult = "0";
 		}
-		mantext.text = man_;
+		mantext.text = manResult;
 	}
 }
