@@ -49,7 +49,7 @@ public class CanvasPopupEntity : MonoBehaviour
 	[SerializeField] private Button snsButton;
 	[SerializeField] private GameObject screenShot;
 
-	private float popupAnimeTime = 0.3f;
+	private float popupAnimeTime = GameConstants.POPUP_ANIMATION_TIME;
 	public bool enableBackKey = true;
 	private bool isOkEnable = false;
 	private bool isNgEnable = false;
@@ -191,7 +191,7 @@ public class CanvasPopupEntity : MonoBehaviour
 		
 		// Uses the same 4-digit unit grouping as AttackPoint.MoneyChangeDisplay, so its result is
 		// also empty for zero.
-		string newStr = money.ToString().PadLeft(12, '0');
+		string newStr = money.PadLeft(12, '0');
 		string str0 ;
 		string str1 ;
 		string str2 ;
@@ -239,13 +239,13 @@ public class CanvasPopupEntity : MonoBehaviour
 
 	public void SetItemImage(int id)
 	{
-		Sprite im = (Sprite) Resources.Load<Sprite>(ResourcesConfig.ITEM_IMAGE_PATH + id.ToString());
+		Sprite im = Resources.Load<Sprite>(ResourcesConfig.ITEM_IMAGE_PATH + id.ToString());
 		this.ItemImgObj.GetComponent<Image>().sprite = im;
 	}
 
-	public void SetEnemyImage(int id,string path)
+	public void SetEnemyImage(int id,string suffix)
 	{
-		Sprite sp = (Sprite) Resources.Load<Sprite> (ResourcesConfig.ENEMY_ICON_PATH + id.ToString () + path);
+		Sprite sp = Resources.Load<Sprite> (ResourcesConfig.ENEMY_ICON_PATH + id.ToString () + suffix);
 		this.ItemImgObj.GetComponent<Image> ().sprite = sp;
 	}
 
@@ -257,17 +257,17 @@ public class CanvasPopupEntity : MonoBehaviour
 		int haveItem2 = Evolve.Util.PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + id2.ToString(), 0);
 
 		if (haveItem != 0) {
-			Sprite im = (Sprite)Resources.Load<Sprite> (ResourcesConfig.ITEM_IMAGE_PATH + id1.ToString ());
+			Sprite im = Resources.Load<Sprite> (ResourcesConfig.ITEM_IMAGE_PATH + id1.ToString ());
 			this.ItemImgObj1.GetComponent<Image> ().sprite = im;
 		}
 		if (haveItem2 != 0) {
-			Sprite im = (Sprite)Resources.Load<Sprite> (ResourcesConfig.ITEM_IMAGE_PATH + id2.ToString ());
+			Sprite im = Resources.Load<Sprite> (ResourcesConfig.ITEM_IMAGE_PATH + id2.ToString ());
 			this.ItemImgObj2.GetComponent<Image> ().sprite = im;
 		}
 		if (id3 != 0) {
 			int haveItem3 = Evolve.Util.PlayerPrefsUtil.LoadInt(PlayerPrefsConfig.PREFS_KEY_ITEM + id3.ToString(), 0);
 			if (haveItem3 != 0) {
-				Sprite im = (Sprite)Resources.Load<Sprite> (ResourcesConfig.ITEM_IMAGE_PATH + id3.ToString ());
+				Sprite im = Resources.Load<Sprite> (ResourcesConfig.ITEM_IMAGE_PATH + id3.ToString ());
 				this.ItemImgObj3.GetComponent<Image> ().sprite = im;
 			}
 		} else {
@@ -278,8 +278,7 @@ public class CanvasPopupEntity : MonoBehaviour
 	public void SetSnsButtons(UnityAction snsAction, Sprite sprite)
 	{
 		this.snsButton.onClick.AddListener (snsAction);
-		Sprite im = sprite;
-		this.screenShot.GetComponent<Image>().sprite = im;
+		this.screenShot.GetComponent<Image>().sprite = sprite;
 	}
 
 	public void SetOkText(string okText, bool isRichText = false)
@@ -390,17 +389,17 @@ public class CanvasPopupEntity : MonoBehaviour
 	}
 
 
-	public void SetButtonInteractable(bool flag)
+	public void SetButtonInteractable(bool interactable)
 	{
 		PopupButton pb = this.GetPopupButton (PopupButton.ButtonType.OK);
 		if (pb != null) {
-			pb.button.interactable = flag;
-			this.isOkEnable = flag;
+			pb.button.interactable = interactable;
+			this.isOkEnable = interactable;
 		}
 		pb = this.GetPopupButton (PopupButton.ButtonType.NG);
 		if (pb != null) {
-			pb.button.interactable = flag;
-			this.isNgEnable = flag;
+			pb.button.interactable = interactable;
+			this.isNgEnable = interactable;
 		}
 	}
 
@@ -458,13 +457,13 @@ public class CanvasPopupEntity : MonoBehaviour
 			break;
 		}
 
-		Button b = buttonObj.GetComponent<Button>();
-		b.onClick.AddListener(action);
+		Button button = buttonObj.GetComponent<Button>();
+		button.onClick.AddListener(action);
 		Text buttonTextComponent = buttonObj.GetComponentInChildren<Text>();
 		buttonTextComponent.text = buttonText;
 
 		PopupButton pb = new PopupButton();
-		pb.button = b;
+		pb.button = button;
 		pb.buttonText = buttonTextComponent;
 		pb.type = type;
 
@@ -492,12 +491,12 @@ public class CanvasPopupEntity : MonoBehaviour
 		}
 	}
 
-	public void SetBgEnabled(bool flag)
+	public void SetBgEnabled(bool isEnabled)
 	{
 		if (this.bgImage == null) {
 			return;
 		}
-		this.bgImage.enabled = flag;
+		this.bgImage.enabled = isEnabled;
 	}
 
 	public delegate void OnCloseListener();

@@ -218,9 +218,7 @@ namespace Evolve.Util
             string base64String = PlayerPrefs.GetString(key);
 
             var packer = new ObjectPacker();
-            T values = packer.Unpack<T>(Convert.FromBase64String(base64String));
-
-            return (T)values;
+            return packer.Unpack<T>(Convert.FromBase64String(base64String));
         }
 
         /// <summary>
@@ -252,9 +250,7 @@ namespace Evolve.Util
                 return default(T);
             }
 
-            T values = packer.Unpack<T>(dst);
-
-            return (T)values;
+            return packer.Unpack<T>(dst);
         }
 
         /// <summary>

@@ -34,11 +34,11 @@ namespace Evolve.Util
         /// </summary>
         public static CanvasPopupEntity MakePopupWindow()
         {
-            GameObject prefab = GameObjectFactory.CreateGameObject(popupWindowPath, null);
-            CanvasPopupEntity entity = prefab.GetComponent<CanvasPopupEntity>();
+            GameObject popupObj = GameObjectFactory.CreateGameObject(popupWindowPath, null);
+            CanvasPopupEntity entity = popupObj.GetComponent<CanvasPopupEntity>();
             // The Canvas is enabled here, after the prefab is instantiated, so the popup becomes
             // visible only once the caller has the entity.
-            prefab.GetComponent<Canvas>().enabled = true;
+            popupObj.GetComponent<Canvas>().enabled = true;
             return entity;
         }
 
@@ -47,9 +47,9 @@ namespace Evolve.Util
         /// </summary>
         public static CanvasPopupEntity MakeSimplePopupWindow()
         {
-            GameObject prefab = GameObjectFactory.CreateGameObject(simplepopupWindowPath, null);
-            CanvasPopupEntity entity = prefab.GetComponent<CanvasPopupEntity>();
-            prefab.GetComponent<Canvas>().enabled = true;
+            GameObject popupObj = GameObjectFactory.CreateGameObject(simplepopupWindowPath, null);
+            CanvasPopupEntity entity = popupObj.GetComponent<CanvasPopupEntity>();
+            popupObj.GetComponent<Canvas>().enabled = true;
             return entity;
         }
         /// <summary>
@@ -57,9 +57,9 @@ namespace Evolve.Util
         /// </summary>
         public static CanvasPopupEntity MakeCollectionPopupWindow()
         {
-            GameObject prefab = GameObjectFactory.CreateGameObject(collectionPopupWindowPath, null);
-            CanvasPopupEntity entity = prefab.GetComponent<CanvasPopupEntity>();
-            prefab.GetComponent<Canvas>().enabled = true;
+            GameObject popupObj = GameObjectFactory.CreateGameObject(collectionPopupWindowPath, null);
+            CanvasPopupEntity entity = popupObj.GetComponent<CanvasPopupEntity>();
+            popupObj.GetComponent<Canvas>().enabled = true;
             return entity;
         }
         /// <summary>
@@ -67,9 +67,9 @@ namespace Evolve.Util
         /// </summary>
         public static CanvasPopupEntity MakeResultPopupWindow()
         {
-            GameObject prefab = GameObjectFactory.CreateGameObject(resultPopupWindowPath, null);
-            CanvasPopupEntity entity = prefab.GetComponent<CanvasPopupEntity>();
-            prefab.GetComponent<Canvas>().enabled = true;
+            GameObject popupObj = GameObjectFactory.CreateGameObject(resultPopupWindowPath, null);
+            CanvasPopupEntity entity = popupObj.GetComponent<CanvasPopupEntity>();
+            popupObj.GetComponent<Canvas>().enabled = true;
             return entity;
         }
 
@@ -78,9 +78,9 @@ namespace Evolve.Util
         /// </summary>
         public static CanvasPopupEntity MakeEnemyPopupWindow()
         {
-            GameObject prefab = GameObjectFactory.CreateGameObject(enemyPopupWindowPath, null);
-            CanvasPopupEntity entity = prefab.GetComponent<CanvasPopupEntity>();
-            prefab.GetComponent<Canvas>().enabled = true;
+            GameObject popupObj = GameObjectFactory.CreateGameObject(enemyPopupWindowPath, null);
+            CanvasPopupEntity entity = popupObj.GetComponent<CanvasPopupEntity>();
+            popupObj.GetComponent<Canvas>().enabled = true;
             return entity;
         }
 
@@ -89,9 +89,9 @@ namespace Evolve.Util
         /// </summary>
         public static CanvasPopupEntity SnsPopupWindow()
         {
-            GameObject prefab = GameObjectFactory.CreateGameObject(snsPopupWindowPath, null);
-            CanvasPopupEntity entity = prefab.GetComponent<CanvasPopupEntity>();
-            prefab.GetComponent<Canvas>().enabled = true;
+            GameObject popupObj = GameObjectFactory.CreateGameObject(snsPopupWindowPath, null);
+            CanvasPopupEntity entity = popupObj.GetComponent<CanvasPopupEntity>();
+            popupObj.GetComponent<Canvas>().enabled = true;
             return entity;
         }
 
@@ -101,8 +101,8 @@ namespace Evolve.Util
         /// </summary>
         public static CanvasPopupEntity MakeRetryPopupWindow(UnityEngine.Events.UnityAction buttonAction)
         {
-            GameObject prefab = GameObjectFactory.CreateGameObject(popupWindowPath, null);
-            CanvasPopupEntity entity = prefab.GetComponent<CanvasPopupEntity>();
+            GameObject popupObj = GameObjectFactory.CreateGameObject(popupWindowPath, null);
+            CanvasPopupEntity entity = popupObj.GetComponent<CanvasPopupEntity>();
 
             entity.SetTitleText(StringConstants.POPUP_CONNECT_ERROR_TITLE, false);
             entity.SetDetailText(StringConstants.POPUP_CONNECT_ERROR_DETAIL, false);
@@ -114,7 +114,7 @@ namespace Evolve.Util
             // has already hidden it.
             entity.backKeyEvent += () => { entity.ClickOkEvent(); entity.Hide(true); };//バックキーイベント設定
             
-            prefab.GetComponent<Canvas>().enabled = true;
+            popupObj.GetComponent<Canvas>().enabled = true;
             return entity;
         }
         /// <summary>

@@ -169,7 +169,7 @@ namespace Evolve.Util
 				//ファイル読み込み
 				if ( ab.Contains ( fileName + ".png" ) )
 				{
-					texture = ab.LoadAsset<Texture2D>( fileName ) as Texture2D;
+					texture = ab.LoadAsset<Texture2D>( fileName );
 					if ( texture == null )
 					{
 						notFoundPathList.Add(path);
@@ -185,7 +185,7 @@ namespace Evolve.Util
 					return texture;
 				}
 						
-				TextAsset textAsset = ab.LoadAsset<TextAsset>( fileName ) as TextAsset;
+				TextAsset textAsset = ab.LoadAsset<TextAsset>( fileName );
 				if ( textAsset == null )
 				{
 					notFoundPathList.Add(path);
@@ -298,38 +298,38 @@ namespace Evolve.Util
 			{
 				string assetBundleName = DataManager.Instance.GetMDownloadContentNameByKey(assetName);
 
-				AssetBundle aBunle   = AssetBundle.LoadFromFile(GetAssetBundlePath(assetBundleName));
-				if ( aBunle == null )
+				AssetBundle aBundle   = AssetBundle.LoadFromFile(GetAssetBundlePath(assetBundleName));
+				if ( aBundle == null )
 				{
 					notFoundPathList.Add(path);
 					return null;
 				}
 
 
-				if ( aBunle.Contains ( fileName + ".png" ) )
+				if ( aBundle.Contains ( fileName + ".png" ) )
 				{
-					texture = aBunle.LoadAsset<Texture2D>( fileName ) as Texture2D;
+					texture = aBundle.LoadAsset<Texture2D>( fileName );
 					if ( texture == null )
 					{
 						notFoundPathList.Add(path);
-						aBunle.Unload(false);
-						aBunle = null;
+						aBundle.Unload(false);
+						aBundle = null;
 						return null;
 					}
 					
-					aBunle.Unload(false);
-					aBunle = null;
+					aBundle.Unload(false);
+					aBundle = null;
 					
 					SetCache( path, texture, CACHE_TYPE.TEXTURE ); 
 				}
 				else
 				{
-					TextAsset textAsset = aBunle.LoadAsset<TextAsset>( fileName ) as TextAsset;
+					TextAsset textAsset = aBundle.LoadAsset<TextAsset>( fileName );
 					if ( textAsset == null )
 					{
 						notFoundPathList.Add(path);
-						aBunle.Unload(false);
-						aBunle = null;
+						aBundle.Unload(false);
+						aBundle = null;
 						return null;
 					}
 					
@@ -344,8 +344,8 @@ namespace Evolve.Util
 					texture = CreateTexture( textAsset, filterMode );
 					SetCache( path, texture, CACHE_TYPE.TEXTURE );	
 
-					aBunle.Unload(false);
-					aBunle = null;
+					aBundle.Unload(false);
+					aBundle = null;
 				}
 			}
 			
@@ -473,38 +473,38 @@ namespace Evolve.Util
 			{
 				string assetBundleName = DataManager.Instance.GetMDownloadContentNameByKey(assetName);
 
-				AssetBundle aBunle  = AssetBundle.LoadFromFile(GetAssetBundlePath(assetBundleName));
-				if ( aBunle == null )
+				AssetBundle aBundle  = AssetBundle.LoadFromFile(GetAssetBundlePath(assetBundleName));
+				if ( aBundle == null )
 				{
 					notFoundPathList.Add(path);
 					return null;
 				}
 
 
-				if ( aBunle.Contains ( fileName + ".png" ) )
+				if ( aBundle.Contains ( fileName + ".png" ) )
 				{
-					texture = aBunle.LoadAsset<Texture2D>( fileName ) as Texture2D;
+					texture = aBundle.LoadAsset<Texture2D>( fileName );
 					if ( texture == null )
 					{
 						notFoundPathList.Add(path);
-						aBunle.Unload(false);
-						aBunle = null;
+						aBundle.Unload(false);
+						aBundle = null;
 						return null;
 					}
 					
-					aBunle.Unload(false);
-					aBunle = null;
+					aBundle.Unload(false);
+					aBundle = null;
 					
 					SetCache( path, texture, CACHE_TYPE.TEXTURE ); 
 				}
 				else
 				{
-					TextAsset textAsset = aBunle.LoadAsset<TextAsset>( fileName ) as TextAsset;
+					TextAsset textAsset = aBundle.LoadAsset<TextAsset>( fileName );
 					if ( textAsset == null )
 					{
 						notFoundPathList.Add(path);
-						aBunle.Unload(false);
-						aBunle = null;
+						aBundle.Unload(false);
+						aBundle = null;
 						return null;
 					}
 					
@@ -519,8 +519,8 @@ namespace Evolve.Util
 					texture = CreateTexture( textAsset, filterMode );
 					SetCache( path, texture, CACHE_TYPE.TEXTURE );	
 
-					aBunle.Unload(false);
-					aBunle = null;
+					aBundle.Unload(false);
+					aBundle = null;
 				}
 			}
 			
@@ -648,7 +648,7 @@ namespace Evolve.Util
 
 				if ( aBundle.Contains ( fileName + ".png" ) )
 				{
-					texture = aBundle.LoadAsset<Texture2D>( fileName ) as Texture2D;
+					texture = aBundle.LoadAsset<Texture2D>( fileName );
 					if ( texture == null )
 					{
 						notFoundPathList.Add(path);
@@ -664,7 +664,7 @@ namespace Evolve.Util
 				}
 				else
 				{
-					TextAsset textAsset = aBundle.LoadAsset<TextAsset>( fileName ) as TextAsset;
+					TextAsset textAsset = aBundle.LoadAsset<TextAsset>( fileName );
 					if ( textAsset == null )
 					{
 						notFoundPathList.Add(path);
