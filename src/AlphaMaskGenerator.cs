@@ -36,7 +36,7 @@ public class AlphaMaskGenerator
 	//	Constructor
 	//
 	//-----------------------------------------------------------------//
-	public AlphaMaskGenerator (int w, int h, int sw = 720, int sh = 1280)
+	public AlphaMaskGenerator (int w, int h, int sw = GameConstants.GAME_WIDTH, int sh = GameConstants.GAME_HEIGHT)
 	{
 		AlphaTexture = new UnityEngine.Texture2D (w, h, TextureFormat.Alpha8, false);
 		AlphaTexture.filterMode = FilterMode.Bilinear;
@@ -245,37 +245,33 @@ public class AlphaMaskGenerator
 					float xgrad2 = xgrad * imWidth;
 					float ygrad2 = ygrad * imHeight;
 
-					float ta2 = 1.0f * WidthRate;
-					float ta3 = 1.0f * HeightRate;
-
-					float colorRed;
-					float ca = 0;
+					float srcX;
 
 					// GetPixels32 requires the texture to be readable. The copy is kept in _texBuf
 					// until DisposeImage releases it.
 					_texBuf = context.Texture.GetPixels32 ();
 					int index;
 
-					float cw;
+					float maskX;
 
-					float cz = context.RectValue.y * HeightRate;
-					ca = 0;
+					float maskY = context.RectValue.y * HeightRate;
+					float srcY = 0;
 					for (int y = 0; y < context.RectValue.height; ++y) {
-						cw = context.RectValue.x * WidthRate;
-						colorRed = 0;
+						maskX = context.RectValue.x * WidthRate;
+						srcX = 0;
 
 						for (int x = 0; x < context.RectValue.width; ++x) {
-							index = (int)cw + (TexHeight - 1 - (int)cz) * TexWidth;
+							index = (int)maskX + (TexHeight - 1 - (int)maskY) * TexWidth;
 							if(index >= 0 && index < TexWidth*TexHeight){
-								// Only the source alpha is copied. The source row (ca) counts from
+								// Only the source alpha is copied. The source row (srcY) counts from
 								// the top, as the mask row does; GetPixels32 gives rows bottom first.
-								_colArray [index].a = _texBuf [(int)(colorRed + ((int)imHeight - 1 - (int)ca) * (int)imWidth)].a;
+								_colArray [index].a = _texBuf [(int)(srcX + ((int)imHeight - 1 - (int)srcY) * (int)imWidth)].a;
 							}
-							cw += ta2;
-							colorRed += xgrad2;
+							maskX += WidthRate;
+							srcX += xgrad2;
 						}
-						cz += ta3;
-						ca += ygrad2;
+						maskY += HeightRate;
+						srcY += ygrad2;
 					}
 					stopwatch.Stop();
 					UnityEngine.Debug.Log("Alpha Mask generate from Texture2D. Generate time= " + stopwatch.Elapsed);

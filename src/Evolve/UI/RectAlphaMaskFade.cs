@@ -45,15 +45,14 @@ namespace Evolve.UI
 			Color[] colors = new Color[(int)ClippingRect.height];
 			// Alpha step per row. With fadeWidth 25 the step is 0.04, so edge rows fade 1.0, 0.96,
 			// ..., 0.04.
-			float num = 1.0f/(float)fadeWidth;
+			float alphaStep = 1.0f/fadeWidth;
 
 			if(maskTexture != null)
 			{
 				// Rows outside both fade bands keep alpha 0.
 				for(int i = 0; i < ClippingRect.height; ++i)
 				{
-					Color c = new Color(0,0,0,0);
-					colors[i] = c;
+					colors[i] = new Color(0,0,0,0);
 				}
 
 				float workAlpha = 0;
@@ -64,7 +63,7 @@ namespace Evolve.UI
 				{
 					colors[j].a = 1.0f - workAlpha;
 					colors[(int)ClippingRect.height-j-1].a = 1.0f - workAlpha;
-					workAlpha += num;
+					workAlpha += alphaStep;
 
 				}
 
@@ -143,10 +142,10 @@ namespace Evolve.UI
 			if (camera != null) {
 				// Camera path: projects to the viewport, scales to 720x1280, then flips y, since
 				// the shader measures y from the top.
-				Vector2 rect3DToScreen = RectTransformUtility.WorldToScreenPoint(camera, workpos);
-				Vector3 werk2 = camera.ScreenToViewportPoint(rect3DToScreen);
-				workX = werk2.x * 720;
-				workY = werk2.y * 1280;
+				Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(camera, workpos);
+				Vector3 viewportPoint = camera.ScreenToViewportPoint(screenPoint);
+				workX = viewportPoint.x * 720;
+				workY = viewportPoint.y * 1280;
 				shaderParamX      = (workX) / 720.0f;
 				shaderParamY      = (1280f - workY)/1280.0f;
 				// Sizes are divided unscaled here, unlike the overlay path, which multiplies by
@@ -245,7 +244,6 @@ namespace Evolve.UI
 		/// </summary>
 		public void SetMaskTexure(Texture2D texture)
 		{
-			MaskTexture	= null;
 			MaskTexture	= texture;
 
 			ImageMaterial.SetTexture("_MaskTex" ,MaskTexture);

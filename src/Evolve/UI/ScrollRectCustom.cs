@@ -51,15 +51,15 @@ namespace Evolve.UI
 		{
 			// Compares sizeDelta only, so this holds only while the viewport and content sizes are
 			// not stretched by their anchors.
-			var scrollPositon = this.GetComponent<ScrollRect>().normalizedPosition;
-			var r = this.GetComponent<RectTransform>().sizeDelta;
+			var scrollPosition = this.GetComponent<ScrollRect>().normalizedPosition;
+			var viewSize = this.GetComponent<RectTransform>().sizeDelta;
 			var contentSize = content.GetComponent<RectTransform>().sizeDelta;
 
-			if (r.x < contentSize.x) {
+			if (viewSize.x < contentSize.x) {
 				// Thresholds of 0.01 and 0.99 keep an arrow from flickering at float noise near
 				// the ends.
-				SetActiveRightCursor( scrollPositon.x < 0.99f );
-				SetActiveLeftCursor( scrollPositon.x > 0.01f );
+				SetActiveRightCursor( scrollPosition.x < 0.99f );
+				SetActiveLeftCursor( scrollPosition.x > 0.01f );
 
 				SetActiveHorizontalScrollBar(true);
 			} else {
@@ -69,12 +69,12 @@ namespace Evolve.UI
 				SetActiveHorizontalScrollBar(false);
 			}
 
-			if (r.y < contentSize.y) {
+			if (viewSize.y < contentSize.y) {
 
 				// Vertical position 1 is the top. topUp is true while content remains above, and
 				// the top fade is on only once the list reaches the top.
-				var topUp = scrollPositon.y < 0.9999f;
-				var bottomDown  = scrollPositon.y > 0.0001f;
+				var topUp = scrollPosition.y < 0.9999f;
+				var bottomDown  = scrollPosition.y > 0.0001f;
 				SetActiveUpCursor ( topUp );
 				SetActiveDownCursor ( bottomDown );
 

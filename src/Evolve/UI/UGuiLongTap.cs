@@ -28,7 +28,7 @@ namespace Evolve.UI {
 			}
 		}
 
-		public void OnPointerDown(PointerEventData evemtData){
+		public void OnPointerDown(PointerEventData eventData){
 			pressed = true;
 			nextTime = Time.realtimeSinceStartup + longTapDuration;
 		}
