@@ -64,11 +64,11 @@ public class AppLovinManager : MonoBehaviour {
 	/// <summary>
 	/// リワード動画広告表示
 	/// </summary>
-	/// <param name="onSucccess">Success success.</param>
+	/// <param name="onSuccess">Success success.</param>
 	/// <param name="onFailed">Failed failed.</param>
-	public void ShowReward(UnityAction onSucccess, UnityAction onFailed = null){
+	public void ShowReward(UnityAction onSuccess, UnityAction onFailed = null){
 		// A new request replaces any callbacks still pending from an earlier one.
-		onRewardSuccessEvent = onSucccess;
+		onRewardSuccessEvent = onSuccess;
 		onRewardFailedEvent = onFailed;
 		if(AppLovin.IsIncentInterstitialReady()){
 			isPlayAd = true;
@@ -84,10 +84,10 @@ public class AppLovinManager : MonoBehaviour {
 	/// <summary>
 	/// リワード広告表示
 	/// </summary>
-	/// <param name="onSucccess">Success success.</param>
+	/// <param name="onSuccess">Success success.</param>
 	/// <param name="onFailed">Failed failed.</param>
-	public void ShowAdReward(UnityAction onSucccess, UnityAction onFailed = null){
-		onRewardSuccessEvent = onSucccess;
+	public void ShowAdReward(UnityAction onSuccess, UnityAction onFailed = null){
+		onRewardSuccessEvent = onSuccess;
 		onRewardFailedEvent = onFailed;
 		// Uses the plain interstitial, while ShowReward uses the rewarded one.
 		if(AppLovin.HasPreloadedInterstitial()){

@@ -202,9 +202,7 @@ public static class BaseConfig
   {
     get
     {
-      string type = string.Empty;
-      type = "server";
-      return type;
+      return "server";
     }
   }
 		

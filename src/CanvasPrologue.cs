@@ -19,7 +19,7 @@ public class CanvasPrologue : MonoBehaviour {
 
     private const float TEXT_SPEED = 1f; //文字速度
     private const float TEXT_SPEED_STRING = 0.1f;  //文字数毎の文字速度
-    private float completeLineDelay = 0.3f; //完了延長
+    private float completeLineDelay = COMPLETE_LINE_DELAY; //完了延長
     private const float COMPLETE_LINE_DELAY = 0.3f; //完了延長
 
     [SerializeField]
@@ -110,9 +110,9 @@ public class CanvasPrologue : MonoBehaviour {
     /// Gets the character count from the iTween value; the highlighted title may be only partly
     /// typed, so its longest typed prefix is what gets wrapped.
     /// </summary>
-    private void TextUpdate(int lineCount)
+    private void TextUpdate(int charCount)
     {
-        string targetText = currentText.Substring(0, lineCount);
+        string targetText = currentText.Substring(0, charCount);
 
         if (!targetText.Contains("『")) {
             lineText.text = targetText;

@@ -75,7 +75,7 @@ public class GenieeManager : MonoBehaviour {
     }
 
     //Intersitial広告表示(シーン移動時一定回数ごと)
-    private int interstitlalCount;
+    private int interstitialCount;
     /// <summary>
     /// Only every tenth call shows an ad: calls 1 to 9 just count, call 10 shows one and resets the
     /// count to 0. The count lives on the instance and is not saved.
@@ -83,10 +83,10 @@ public class GenieeManager : MonoBehaviour {
     private int INTERSTITIAL_VIEW_COUNT = 10;
     public void ShowInterstitialAd()
     {
-        interstitlalCount++;
-        if (interstitlalCount >= INTERSTITIAL_VIEW_COUNT)
+        interstitialCount++;
+        if (interstitialCount >= INTERSTITIAL_VIEW_COUNT)
         {
-            interstitlalCount = 0;
+            interstitialCount = 0;
 
             ExecGenieeAdEvent("ShowInterstitialAd", INTERSTITIAL_AD_ID);
         }
@@ -108,15 +108,15 @@ public class GenieeManager : MonoBehaviour {
         AndroidJavaObject activity = UP.GetStatic<AndroidJavaObject>("currentActivity");
 
         AndroidJavaClass adHelper = new AndroidJavaClass("jp.ne.evolve.unity.plugin.geniee.GenieeHelper");
-        string nativeAdStatus = adHelper.CallStatic<string>("GetNativeAdJson", activity);
+        string nativeAdJson = adHelper.CallStatic<string>("GetNativeAdJson", activity);
 
         // Only the empty string is tested here; a null returned from Java passes this check and
         // goes on to the parser.
-        if (nativeAdStatus == string.Empty)
+        if (nativeAdJson == string.Empty)
         {
             return null;
         }
-        GenieeNativeAd nativeAd = new GenieeNativeAd(nativeAdStatus);
+        GenieeNativeAd nativeAd = new GenieeNativeAd(nativeAdJson);
 
         return nativeAd;
     }
@@ -199,12 +199,12 @@ public class GenieeManager : MonoBehaviour {
             Dictionary<string, object> jsonDic = JSONParser.GetDictJSON(json);
             Debug.Log("GenieeNativeAd jsonDic:"+jsonDic);
 
-            title = (string)JSONParser.GetDictValString(jsonDic, "title");
-            appName = (string)JSONParser.GetDictValString(jsonDic, "app_appName");
-            iconUrl = (string)JSONParser.GetDictValString(jsonDic, "icon_url");
-            description = (string)JSONParser.GetDictValString(jsonDic, "description");
-            cta = (string)JSONParser.GetDictValString(jsonDic, "cta");
-            appStoreURL = (string)JSONParser.GetDictValString(jsonDic, "app_storeURL");
+            title = JSONParser.GetDictValString(jsonDic, "title");
+            appName = JSONParser.GetDictValString(jsonDic, "app_appName");
+            iconUrl = JSONParser.GetDictValString(jsonDic, "icon_url");
+            description = JSONParser.GetDictValString(jsonDic, "description");
+            cta = JSONParser.GetDictValString(jsonDic, "cta");
+            appStoreURL = JSONParser.GetDictValString(jsonDic, "app_storeURL");
         }
 
     }

@@ -32,8 +32,8 @@ public static class JSONParser {
         // The value must be a JSON array of objects. Any element that is not an object fails the
         // cast here.
         foreach(Dictionary<string, object> item in listJson) {
-            T reward = Generic.Construct<T, Dictionary<string, object>>(item);
-            list.Add(reward);
+            T element = Generic.Construct<T, Dictionary<string, object>>(item);
+            list.Add(element);
         }
         return list;
     }
@@ -105,7 +105,7 @@ public static class JSONParser {
         if (CheckDict (val, key)) {
             return ulong.Parse(val [key].ToString ());
         }
-        return (ulong)0;
+        return 0;
     }
 
     /// <summary>Dictionaryから対象のvalueの小数型を得る.</summary>

@@ -8,7 +8,7 @@ public class LogViewer : MonoBehaviour {
 		windowRect = GUI.Window( 0, windowRect, this.DrawWindow, "Log Window");
 	}
 
-	void DrawWindow( int widowId ) {
+	void DrawWindow( int windowId ) {
 		// Scales a layout drawn for 750x1334 to the real screen. For example, a 1500-pixel-wide
 		// screen doubles every x value.
 		GUIUtility.ScaleAroundPivot(new Vector2(Screen.width / guiScreenSize.x, Screen.height / guiScreenSize.y), Vector2.zero);
